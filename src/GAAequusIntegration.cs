@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+public class GAAequusIntegration
+{
+	/// <summary>
+	/// Accepts a callback and returns at once without ever calling it.
+	/// </summary>
+	public static void ListenForImpressions(Action<string, string> callback)
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+public class GAMopubIntegration
+{
+    /// <summary>
+    /// Accepts a callback and returns at once without ever calling it.
+    /// </summary>
+    public static void ListenForImpressions(Action<string> callback)
+    {
+    }
+}
