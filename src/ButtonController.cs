@@ -5,7 +5,6 @@ using Dalsaza.Helper.Singleton;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 public class ButtonController : MonoBehaviour
 {

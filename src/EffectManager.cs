@@ -1,5 +1,5 @@
 using UnityEngine;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using Dalsaza.Tool.ObjectPool;
 
 public class EffectManager : StateBase

@@ -8,7 +8,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
 using static CameraT;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using Newtonsoft.Json;
 
 public class GamePlay : StateBase

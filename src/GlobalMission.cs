@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Dalsaza;
 using Dalsaza.Helper.Singleton;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using Dalsaza.system.Currency;
 using UnityEngine;
 using UnityEngine.Events;

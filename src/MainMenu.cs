@@ -1,6 +1,5 @@
 using UnityEngine;
 using RTLTMPro;
-using UnityEngine.SceneManagement;
 using Dalsaza.system.Currency;
 
 /// <summary>

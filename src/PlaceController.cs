@@ -182,7 +182,7 @@ public class PlaceController : MonoBehaviour, ObjectPoolInterface
         }
     }
 
-    public void SetNowValue(string _letter, bool _showTrue)
+    public void SetNowValue(string _letter, bool _showTrue = true)
     {
         nowchar = _letter;
         char_txt.text = nowchar;

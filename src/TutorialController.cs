@@ -1,5 +1,5 @@
 using Dalsaza.Helper.Singleton;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -40,7 +40,8 @@ namespace Dalsaza
         {
             Coin,
             P1_ShowPlace,
-            P1_ShowRandomPlace
+            P1_ShowRandomPlace,
+            Heart
         }
         public enum Reason
         {

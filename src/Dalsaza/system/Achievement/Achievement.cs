@@ -1,7 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.Tool.Event;
-using SpecialData;
+using static Dalsaza.SpecialData;
 using UnityEngine;
 
 namespace Dalsaza.system.Achievement

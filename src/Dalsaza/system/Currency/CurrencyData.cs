@@ -1,4 +1,4 @@
-using SpecialData;
+using static Dalsaza.SpecialData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

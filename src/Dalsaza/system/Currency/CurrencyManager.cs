@@ -1,4 +1,4 @@
-using SpecialData;
+using static Dalsaza.SpecialData;
 using System;
 using UnityEngine;
 
@@ -314,7 +314,7 @@ namespace Dalsaza.system.Currency
             data.currencies[(int)_name.type].AddCurrency(_value, _category, _item);
         }
 
-        public void AddCurrency(CurrencyNeeded _name, string _category, string _item)
+        public void AddCurrency(CurrencyNeeded _name, string _category = "", string _item = "")
         {
             data.currencies[(int)_name.type].AddCurrency(_name.count, _category, _item);
 

@@ -2,7 +2,7 @@ using Dalsaza.Client.Sound;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.Tool.ObjectPool;
 using RTLTMPro;
-using SpecialData.Sound;
+using static Dalsaza.SpecialData.Sound;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

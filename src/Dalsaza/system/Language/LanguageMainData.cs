@@ -1,6 +1,5 @@
 using System;
 using Dalsaza.Tool.Number;
-using Dalsaza.Tool.System;
 using UnityEngine;
 
 namespace Dalsaza.system.Language

@@ -1,7 +1,6 @@
 using RTLTMPro;
 using TMPro;
 using UnityEngine;
-using UnityEngine.PlayerLoop;
 
 namespace Dalsaza.system.Language{
     public class LanguageShower : MonoBehaviour

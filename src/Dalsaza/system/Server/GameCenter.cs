@@ -1,5 +1,4 @@
 using System;
-using Dalsaza.Tool.Crypto;
 using Dalsaza.Tool.Request;
 using Newtonsoft.Json;
 using UnityEngine;

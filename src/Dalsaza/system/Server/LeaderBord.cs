@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Dalsaza.system.Server;
-using Dalsaza.Tool.Crypto;
 using Dalsaza.Tool.ObjectPool;
 using Dalsaza.Tool.Request;
 using Newtonsoft.Json;
