@@ -130,7 +130,7 @@ public static partial class GameScene
         var main = ScriptableObject.CreateInstance<LanguageMainData>();
         main.name = "Language_Config";
         main.materials = Enum.GetNames(typeof(MaterialLanguage));
-        main.datas = new[] { LanguageData("Fa", "Vazir SDF", i => wordsFa[i]), LanguageData("En", "Roboto SDF", null) };
+        main.datas = new[] { LanguagePack("Fa", "Vazir SDF", i => wordsFa[i]), LanguagePack("En", "Roboto SDF", null) };
         main.categories = Enum.GetNames(typeof(Language.Category))
             .Select(c => new LanguageMainData.Category { name = c, words = Enum.GetNames(LanguageIds(c)) }).ToArray();
         main.index = new Number.SaveNumber { defaultValue = 0 };
@@ -140,7 +140,7 @@ public static partial class GameScene
 
     static Type LanguageIds(string category) => typeof(Language).GetNestedType(category);
 
-    static LanguageData LanguageData(string code, string font, Func<int, string> defaultWords)
+    static LanguageData LanguagePack(string code, string font, Func<int, string> defaultWords)
     {
         var d = ScriptableObject.CreateInstance<LanguageData>();
         d.name = "Language_" + code;
@@ -220,7 +220,7 @@ public static partial class GameScene
         var video = Video("VideoCoin", sideBar, "free_coins", Need(NameCurrency.Coin, 10));
         video.saveDay = true;
         video.autoInit = true;
-        Words(video.Shower_txt, Language.Default.Watch_Ads).changeText = false;
+        Words(Txt("VideoCoin_Label_txt", video.gameObject), Language.Default.Watch_Ads);
 
         interstitial = Make<AdsBannerInterstitial>("AdsBannerInterstitial", systems);
         interstitial.ZoneID = "win_interstitial";
@@ -375,10 +375,13 @@ public static partial class GameScene
         spiner.spin_btn = Btn("Spin_btn", root);
         spiner.spinBtn_txt = Txt("Spin_txt", spiner.spin_btn.gameObject);
         spiner.freeObj = Obj("Spiner_Free", spiner.spin_btn.gameObject);
-        spiner.video = Video("Spiner_Video", root, "wheel_spin", Need(NameCurrency.Coin, 0));
-        spiner.video.maxShow = 10;
-        spiner.video.count_txt = null;
-        spiner.videoObj = spiner.video.button.gameObject;
+        var video = spiner.video = Add<AdsUnit>(spiner.gameObject);
+        video.tapsellUnitId = "wheel_spin";
+        video.maxShow = 10;
+        video.button = Btn("Spiner_Video_btn", root);
+        video.Shower_txt = Txt("Spiner_Video_txt", video.button.gameObject);
+        video.count_txt = Txt("Spiner_Video_Count_txt", video.button.gameObject);
+        spiner.videoObj = video.button.gameObject;
         spiner.hide_btn = Btn("Spiner_Close_btn", root);
         spiner.timer_Reset_txt = Txt("Spiner_Reset_txt", root);
         spiner.timer = Make<WheelTimer>("Spiner_Timer", root);

@@ -1,5 +1,5 @@
 // The start: plays the engine's part. It starts the stand-in server (unless GAME_WEB_BASE is set), loads the
-// scene, runs frames and takes typed commands, one a line, printing the screen after each.
+// scene, runs frames and takes typed commands, one a line, printing the screen after each (it ends with a line "==").
 using System;
 using System.Globalization;
 using System.Linq;
@@ -19,6 +19,7 @@ public static class Program
         GameScene.Load();
         EngineHost.Frame();
         Console.WriteLine(ScreenPrinter.Print());
+        Console.WriteLine("==");
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -29,6 +30,7 @@ public static class Program
             try { Commands.Run(line); }
             catch (Exception e) { Console.WriteLine("command failed: " + e.Message); }
             Console.WriteLine(ScreenPrinter.Print());
+            Console.WriteLine("==");
         }
         EngineHost.Quit();
         StandInServer.Server.Stop();
