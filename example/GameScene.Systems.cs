@@ -1,7 +1,6 @@
 // The scene's systems (see GameScene.cs): sound, language, tutorial, ads, effects, global mission, currency
 // group and converter, reward wheel, achievements, game server and leaderboard, cross-promotion panel and banner.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Dalsaza.Client.Sound;
 using Dalsaza.Server;
@@ -217,7 +216,7 @@ public static partial class GameScene
         adsController.loading = Obj("Ads_Loading", Canvas, false);
         Txt("Ads_Loading_txt", adsController.loading, "در حال بارگذاری تبلیغ…");
 
-        var video = Video("VideoCoin", sideBar, "free_coins", Need(NameCurrency.Coin, 10));
+        var video = Video("VideoCoin", sideBar, "free_coins", Need(NameCurrency.Coin, 20));
         video.saveDay = true;
         video.autoInit = true;
         Words(Txt("VideoCoin_Label_txt", video.gameObject), Language.Default.Watch_Ads);
@@ -272,11 +271,11 @@ public static partial class GameScene
         data.name = "Global_Reward";
         data.specailReward = new[]
         {
-            new GlobalMissionData.DataGlobal { name = "First", lvls = new[] { 0 }, mission = Mission("Mission_First", 3, NameCurrency.Coin, 30) },
+            new GlobalMissionData.DataGlobal { name = "First", lvls = new[] { 0 }, mission = Mission("Mission_First", 3, NameCurrency.Coin, 40) },
         };
         data.poolMission = new[]
         {
-            Mission("Mission_Coin", 5, NameCurrency.Coin, 50),
+            Mission("Mission_Coin", 5, NameCurrency.Coin, 60),
             Mission("Mission_Place", 5, NameCurrency.P1_ShowPlace, 2),
             Mission("Mission_RandomPlace", 5, NameCurrency.P1_ShowRandomPlace, 2),
         };
@@ -309,12 +308,12 @@ public static partial class GameScene
         UiBtn("Convertor_Close_btn", panel, () => panel.SetActive(false));
         Txt("Convertor_Title_txt", panel, "تبدیل سکه");
 
-        currencyGroup = Make<CurrencyGroupShower>("Convertor_Balance", panel);
-        var item = Shower("Convertor_Balance_Item", currencyGroup.gameObject);
+        currencyGroup = Make<CurrencyGroupShower>("Convertor_Group", panel);
+        var item = Shower("Convertor_Group_Item", currencyGroup.gameObject);
         item.gameObject.SetActive(false);
         var items = Enumerable.Range(0, 3).Select(i =>
         {
-            var s = Shower("Convertor_Balance_Item" + i, currencyGroup.gameObject);
+            var s = Shower("Convertor_Group_Item" + i, currencyGroup.gameObject);
             s.gameObject.SetActive(false);
             return s;
         }).ToArray();
@@ -354,7 +353,7 @@ public static partial class GameScene
         {
             Slot("Coin_20", Need(NameCurrency.Coin, 20), 30),
             Slot("Place_1", Need(NameCurrency.P1_ShowPlace, 1), 15),
-            Slot("Coin_50", Need(NameCurrency.Coin, 50), 10),
+            Slot("Coin_40", Need(NameCurrency.Coin, 40), 10),
             Slot("RandomPlace_1", Need(NameCurrency.P1_ShowRandomPlace, 1), 15),
             Slot("Coin_100", Need(NameCurrency.Coin, 100), 5),
             Slot("RandomPlace_2", Need(NameCurrency.P1_ShowRandomPlace, 2), 10),
@@ -415,6 +414,7 @@ public static partial class GameScene
 
         var page = Obj("Achievements", Canvas, false);
         achievementUI = Add<AchievementUI>(page);
+        achievementUI.achievement = achievement;
         UiBtn("Achievement_btn", sideBar, () => page.SetActive(true));
         var panel = achievementUI.panel = Obj("Achievement_Panel", page, false);
         Txt("Achievement_Title_txt", panel, "دستاوردها");
@@ -484,7 +484,7 @@ public static partial class GameScene
     static void BuildGiftApp()
     {
         giftApp = Make<GiftDalsazaInstallApp>("Gift", Canvas);
-        giftApp.reward = Need(NameCurrency.Coin, 50);
+        giftApp.reward = Need(NameCurrency.Coin, 40);
         giftApp.uiBtn = UiBtn("Gift_btn", sideBar);
         var root = giftApp.root = Obj("Gift_Root", giftApp.gameObject);
         Txt("Gift_Title_txt", root, "بازی‌های دیگر ما را نصب کن و جایزه بگیر");
