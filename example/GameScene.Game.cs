@@ -21,7 +21,7 @@ public static partial class GameScene
     {
         var cam = Make<Camera>("Main Camera", Root);
         cam.orthographic = true;
-        cam.orthographicSize = 5;
+        cam.orthographicSize = 7; // CameraTable sets it by the screen's ratio in its Awake
         cam.transform.position = new Vector3(0, 0, -10);
 
         currencyData = ScriptableObject.CreateInstance<CurrencyData>();
@@ -162,6 +162,7 @@ public static partial class GameScene
         hud.powerUp_01 = PowerUp("PowerUp_01_btn", root, NameCurrency.P1_ShowRandomPlace);
         hud.powerUp_02 = PowerUp("PowerUp_02_btn", root, NameCurrency.P1_ShowPlace);
         hud.powerUp_02_Obj = Obj("PowerUp_02_Armed", root, false);
+        Txt("PowerUp_02_Armed_txt", hud.powerUp_02_Obj, "یک خانه را انتخاب کن");
 
         var joystick = Obj("Joystick", root);
         hud.backJoystick_img = Img("Joystick_Back", joystick);

@@ -137,9 +137,9 @@ public class EnergySystem : MonoBehaviour
         if (full)
             return;
 
-        // Uses the fixed unscaled step, not this frame's delta, so the countdown rate follows the
-        // fixed timestep, not the frame rate.
-        timeCash -= Time.fixedUnscaledDeltaTime;
+        // Runs every frame, so it takes this frame's unscaled delta: the countdown follows real
+        // time, also while a page has stopped the game's time.
+        timeCash -= Time.unscaledDeltaTime;
         if (UpdateShowerAction != null)
         {
             UpdateShowerAction();

@@ -181,7 +181,7 @@ public class GameManager : StateBase
             GameOver(_reward);
         });
     }
-    static CurrencyManager.CurrencyNeeded reward;
+    static CurrencyManager.CurrencyNeeded reward = new CurrencyManager.CurrencyNeeded();
 
     public static void ExtraChanceBomb(CurrencyManager.CurrencyNeeded _reward)
     {
@@ -274,7 +274,7 @@ public class GameManager : StateBase
     public static void ShowPreLevel()
     {
         preLevel.Show(Play);
-        SetState(State.GamePlay);
+        SetState(State.PreLevel);
     }
 
     public static void Play(bool _booster_01, bool _booster_02)

@@ -93,7 +93,7 @@ namespace Dalsaza.Controller.Rate
 
         public void Hide()
         {
-            gameObject.SetActive(false);
+            base.Hide();
         }
     }
 }

@@ -241,7 +241,7 @@ namespace Dalsaza.system.Spiner
             // after slot 0 and -5 after slot 1, so slot 1 wins. A roll of 0 picks slot 0.
             chance = Random.Range(0, chance);
             index = 0;
-            for (int i = 0; i < nowList.Count && chance > 0; i++)
+            for (int i = 0; i < nowList.Count && chance >= 0; i++)
             {
                 index = i;
                 chance -= nowList[i].package.Chance;

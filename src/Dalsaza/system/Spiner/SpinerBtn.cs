@@ -21,7 +21,7 @@ namespace Dalsaza.system.Spiner
         /// While the wheel is closed, this button advances the timer so the reset can fire and its
         /// label stays current.
         /// </summary>
-        void FixedUpdate()
+        void Update()
         {
             UpdateTimer();
         }

@@ -1,0 +1,281 @@
+using System.Text.RegularExpressions;
+using Dalsaza.system.Currency;
+using MyketPlugin;
+using Xunit;
+using static Dalsaza.SpecialData;
+
+/// <summary>Jobs 5 to 12, played through the example as a player does.</summary>
+public class PagesTests
+{
+    public static double Count(string screen, string currency) =>
+        double.Parse(Regex.Match(screen, $@"balances:.*?\b{currency} ([\d.]+)").Groups[1].Value);
+
+    /// <summary>The lines of one page or panel on the screen.</summary>
+    public static string Page(string screen, string name) =>
+        Regex.Match(screen, $@"^\[{name}\b[^\n]*\n(  [^\n]*\n?)*", RegexOptions.Multiline).Value;
+
+    /// <summary>A data folder whose saved game holds these balances.</summary>
+    static string Saved(params (string name, int count)[] balances)
+    {
+        string dir = GameSession.NewDataDir();
+        var keys = balances.SelectMany(b => new[]
+        {
+            $"\"currencyMantissa_{b.name}\": \"{(b.count == 0 ? 0 : b.count / Math.Pow(10, (int)Math.Log10(b.count)))}\"",
+            $"\"currencyExponen_{b.name}\": \"{(b.count == 0 ? 0 : (int)Math.Log10(b.count))}\"",
+        });
+        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{" + string.Join(",", keys) + "}");
+        return dir;
+    }
+
+    static int Placed(string screen) => GameSession.Letters(screen).Values.Count(x => x.placed);
+
+    [Fact]
+    public void PowerUp1_takes_one_and_after_the_camera_move_puts_a_wrong_cell_right_and_with_none_left_opens_the_buy_page()
+    {
+        using var game = new GameSession(GameSession.NewDataDir());
+        string s = game.Send("click PowerUp_01_btn");
+        Assert.Equal(1, Count(s, "P1_ShowRandomPlace"));
+        Assert.Equal(Placed(game.First), Placed(s));
+        Assert.True(Placed(game.Send("wait 1")) > Placed(game.First));
+        game.Send("click PowerUp_01_btn");
+        s = game.Send("click PowerUp_01_btn");
+        Assert.Equal(0, Count(s, "P1_ShowRandomPlace"));
+        Assert.Contains("BuyPowerUp_Count_txt: x3", Page(s, "BuyPowerUpPage"));
+    }
+
+    [Fact]
+    public void PowerUp2_fixes_the_selected_cell_else_arms_for_the_next_tap_and_pressed_again_disarms_and_refunds()
+    {
+        using var game = new GameSession(GameSession.NewDataDir());
+        var now = GameSession.Letters(game.First);
+        var first = now.Keys.First(k => !now[k].placed);
+        game.Send($"tap {first.Item1} {first.Item2}");
+        string s = game.Send("click PowerUp_02_btn");
+        Assert.True(GameSession.Letters(s)[first].placed);
+        Assert.Equal(1, Count(s, "P1_ShowPlace"));
+
+        s = game.Send("click PowerUp_02_btn");
+        Assert.Contains("PowerUp_02_Armed_txt", s);
+        Assert.Equal(0, Count(s, "P1_ShowPlace"));
+        s = game.Send("click PowerUp_02_btn");
+        Assert.DoesNotContain("PowerUp_02_Armed_txt", s);
+        Assert.Equal(1, Count(s, "P1_ShowPlace"));
+
+        game.Send("click PowerUp_02_btn");
+        var next = GameSession.Letters(s).First(x => !x.Value.placed).Key;
+        s = game.Send($"tap {next.Item1} {next.Item2}");
+        Assert.True(GameSession.Letters(s)[next].placed);
+        Assert.DoesNotContain("PowerUp_02_Armed_txt", s);
+        Assert.Equal(0, Count(s, "P1_ShowPlace"));
+    }
+
+    [Fact]
+    public void The_buy_page_shows_the_pack_and_its_price_pays_with_enough_coins_and_opens_the_shop_without()
+    {
+        using var game = new GameSession(Saved(("P1_ShowRandomPlace", 0), ("P1_ShowPlace", 0)));
+        string page = Page(game.Send("click PowerUp_01_btn"), "BuyPowerUpPage");
+        Assert.Contains("BuyPowerUp_Count_txt: x3  Count_txt: 30", page);
+        Assert.Contains("BuyPowerUp_Buy_btn", page);
+        string s = game.Send("click BuyPowerUp_Buy_btn");
+        Assert.Equal(10, Count(s, "Coin"));
+        Assert.Equal(3, Count(s, "P1_ShowRandomPlace"));
+        Assert.Equal("", Page(s, "BuyPowerUpPage"));
+
+        game.Send("click PowerUp_02_btn");
+        s = game.Send("click BuyPowerUp_Buy_btn");
+        Assert.Contains("[Shop]", s);
+        Assert.Contains("[BuyPowerUpPage]", s);
+        Assert.Equal(10, Count(s, "Coin"));
+        Assert.Equal(0, Count(s, "P1_ShowPlace"));
+    }
+
+    [Fact]
+    public void Lives_refill_for_the_time_closed_and_while_playing_and_the_energy_page_refills_for_coins_or_opens_the_shop()
+    {
+        string dir = Saved(("Heart", 1), ("Coin", 10));
+        using (var game = new GameSession(dir))
+        {
+            Assert.Contains("Lives_Timer_txt: 00:59", game.First);
+            string page = Page(game.Send("click Lives_btn"), "EnergyPage");
+            Assert.Contains("Count_txt: 20", page);
+            Assert.Contains("EnergyPage_Fill_btn", page);
+            string s = game.Send("click EnergyPage_Fill_btn");
+            Assert.Contains("[Shop]", s);
+            Assert.Equal(1, Count(s, "Heart"));
+        }
+        // Closed for 130 s: two periods of 60 s, and 10 s off the next; the player also bought coins meanwhile.
+        string file = Path.Combine(dir, "PlayerPrefs.json");
+        string prefs = Regex.Replace(File.ReadAllText(file), "\"Time\": \"[^,]*\",", "\"Time\": \"\\\"" + DateTime.Now.AddSeconds(-130).ToString("o") + "\\\"\",");
+        File.WriteAllText(file, prefs.Replace("\"currencyMantissa_Coin\": \"1\"", "\"currencyMantissa_Coin\": \"3\""));
+        using (var game = new GameSession(dir))
+        {
+            Assert.Equal(3, Count(game.First, "Heart"));
+            Assert.Matches("Lives_Timer_txt: 00:4[89]", game.First);
+            string s = game.Send("wait 49");
+            Assert.Equal(4, Count(s, "Heart"));
+            Assert.Matches("Lives_Timer_txt: 00:5[89]", s);
+            game.Send("click Lives_btn");
+            game.Send("click EnergyPage_Fill_btn");
+            s = game.Send("wait 2");
+            Assert.Equal(5, Count(s, "Heart"));
+            Assert.Equal(10, Count(s, "Coin"));
+            Assert.Contains("Lives_Timer_txt: پر", s);
+            string page = Page(game.Send("click Lives_btn"), "EnergyPage");
+            Assert.Contains("(EnergyPage_Fill_btn)", page);
+            Assert.Contains("EnergyPage_Full_txt: جان‌ها پر است", page);
+        }
+    }
+
+    [Fact]
+    public void Pause_page_continue_returns_to_the_level_as_it_was_and_main_menu_returns_to_play()
+    {
+        using var game = new GameSession(GameSession.NewDataDir());
+        var (a, b) = GameSession.Solve(game.First)[0];
+        string before = game.Swap(a, b);
+        string s = game.Send("click Pause_btn");
+        Assert.Contains("state: Pause", s);
+        Assert.Contains("Pause_Continue_btn Pause_MainMenu_btn", Page(s, "PausePage"));
+        s = game.Send("click Pause_Continue_btn");
+        Assert.Contains("state: GamePlay", s);
+        Assert.Equal("", Page(s, "PausePage"));
+        Assert.Equal(GameSession.Letters(before), GameSession.Letters(s));
+        game.Send("click Pause_btn");
+        s = game.Send("click Pause_MainMenu_btn");
+        Assert.Contains("state: GamePlay", s);
+        Assert.Equal(GameSession.Letters(before), GameSession.Letters(s));
+    }
+
+    [Fact]
+    public void Settings_sound_toggle_mutes_the_master_mixer_and_is_kept_contacts_open_their_links_and_back_closes()
+    {
+        string dir = GameSession.NewDataDir();
+        using (var game = new GameSession(dir))
+        {
+            Assert.Contains("Setting_Sound_toggle[on]", game.Send("click Setting_btn"));
+            string s = game.Send("toggle Setting_Sound_toggle");
+            Assert.Contains("Set Volume_-80", s);
+            Assert.Contains("OpenURL: https://t.me/dalsaza", game.Send("click Setting_Telegram_btn"));
+            Assert.Contains("OpenURL: https://eitaa.com/dalsaza", game.Send("click Setting_Eitaa_btn"));
+            Assert.Equal("", Page(game.Send("click Setting_Back_btn"), "SettingPage"));
+        }
+        using (var game = new GameSession(dir))
+        {
+            Assert.Contains("Set Volume_-80", game.First);
+            Assert.Contains("Setting_Sound_toggle[off]", game.Send("click Setting_btn"));
+            string s = game.Send("toggle Setting_Sound_toggle");
+            Assert.Contains("Set Volume_0", s);
+            Assert.Contains("Setting_Sound_toggle[on]", s);
+        }
+    }
+
+    [Fact]
+    public void Main_menu_buttons_open_their_pages_and_the_pre_level_boosters_are_paid_refunded_or_bought_and_cancel_gives_a_life()
+    {
+        using var game = new GameSession(GameSession.NewDataDir());
+        Assert.Contains("MainMenu_Level_txt:  مرحله 1", Page(game.Send("call MainMenu Show"), "MainMenu"));
+        Assert.Contains("[Shop]", game.Send("click MainMenu_Shop_btn"));
+        game.Send("click Shop_Back_btn");
+        Assert.Contains("[EnergyPage]", game.Send("click MainMenu_Heart_btn"));
+        game.Send("click EnergyPage_Back_btn");
+        Assert.Contains("[SettingPage]", game.Send("click MainMenu_Setting_btn"));
+        game.Send("click Setting_Back_btn");
+
+        string s = game.Send("click MainMenu_Play_btn");
+        Assert.Contains("state: PreLevel", s);
+        Assert.Contains("PreLevel_Play_btn PreLevel_Cancel_btn", Page(s, "PreLevel"));
+        Assert.Equal(1, Count(game.Send("click PreLevel_Booster01_btn"), "P1_ShowRandomPlace"));
+        Assert.Equal(2, Count(game.Send("click PreLevel_Booster01_btn"), "P1_ShowRandomPlace"));
+        s = game.Send("click PreLevel_Booster02_btn");
+        Assert.Contains("[BuyPowerUpPage]", s);
+        Assert.Equal(2, Count(s, "P1_ShowPlace"));
+        game.Send("click BuyPowerUp_Back_btn");
+        s = game.Send("click PreLevel_Cancel_btn");
+        Assert.Equal(4, Count(s, "Heart"));
+        Assert.Contains("state: GamePlay", s);
+
+        game.Send("call MainMenu Show");
+        game.Send("click MainMenu_Play_btn");
+        game.Send("click PreLevel_Booster01_btn");
+        s = game.Send("click PreLevel_Play_btn");
+        Assert.Contains("state: GamePlay", s);
+        Assert.Equal("", Page(s, "PreLevel"));
+        Assert.Equal(1, Count(s, "P1_ShowRandomPlace"));
+    }
+}
+
+/// <summary>Jobs 8 and 13 through the scene loaded in this process: the billing switch and calls with parameters.</summary>
+[Collection("scene")]
+public class PagesSceneTests
+{
+    readonly SceneFixture scene;
+    public PagesSceneTests(SceneFixture scene) => this.scene = scene;
+
+    static void SetBalance(NameCurrency type, double count)
+    {
+        var c = CurrencyManager.Instance.GetCurrency((int)type);
+        c.AddCurrency(count - c.nowCount, "", "");
+    }
+
+    string Logged(string command)
+    {
+        var was = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { scene.Run(command); } finally { Console.SetOut(was); }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void Shop_shows_the_packs_billing_answers_unpaid_and_a_paid_purchase_is_consumed_and_its_rewards_fly_in()
+    {
+        string s = scene.Run("click Shop_btn");
+        string shop = PagesTests.Page(s, "Shop");
+        Assert.Contains("Shop_Pack1_Price_txt: 19.9 تومن  Count_txt: 100", shop);
+        Assert.Contains("Shop_Pack3_Price_txt: 99.9 تومن  Count_txt: 1K  Count_txt: 5  Count_txt: 5", shop);
+        double coins = PagesTests.Count(s, "Coin"), p1 = PagesTests.Count(s, "P1_ShowPlace");
+
+        Assert.Contains("purchase of dalsaza_coin_1000 was not paid", Logged("click Shop_Pack3_btn"));
+        Assert.Equal(coins, PagesTests.Count(scene.Run("wait 2"), "Coin"));
+
+        MyketIABStandIn.Paid = true;
+        string log;
+        try { log = Logged("click Shop_Pack3_btn"); }
+        finally { MyketIABStandIn.Paid = false; }
+        Assert.Contains("consumed dalsaza_coin_1000", log);
+        s = scene.Run("wait 2");
+        Assert.Equal(coins + 1000, PagesTests.Count(s, "Coin"), 3);
+        Assert.Equal(p1 + 5, PagesTests.Count(s, "P1_ShowPlace"), 3);
+        scene.Run("click Shop_Back_btn");
+    }
+
+    [Fact]
+    public void Extra_chance_continues_for_coins_or_opens_the_shop_and_no_shows_game_over_whose_video_adds_and_collect_credits()
+    {
+        SetBalance(NameCurrency.Coin, 40);
+        GameManager.ExtraChanceTime(GameScene.Need(NameCurrency.Coin, 20));
+        string s = scene.Run("wait 0.1");
+        Assert.Contains("state: ExtraChanceTime", s);
+        Assert.Contains("Count_txt: 30", PagesTests.Page(s, "ExtraChanceTime"));
+        s = scene.Run("click ExtraChanceTime_Yes_btn");
+        Assert.Contains("state: GamePlay", s);
+        Assert.Contains("grid", s);
+        Assert.Equal("", PagesTests.Page(s, "ExtraChanceTime"));
+
+        SetBalance(NameCurrency.Coin, 10);
+        GameManager.ExtraChanceBomb(GameScene.Need(NameCurrency.Coin, 20));
+        s = scene.Run("click ExtraChanceBomb_Yes_btn");
+        Assert.Contains("[Shop]", s);
+        Assert.Contains("state: ExtraChanceBomb", s);
+        scene.Run("click Shop_Back_btn");
+        s = scene.Run("click ExtraChanceBomb_No_btn");
+        Assert.Contains("state: GameOver", s);
+        Assert.Contains("Count_txt: 20", PagesTests.Page(s, "GameOver"));
+        s = scene.Run("click GameOver_Video_btn");
+        Assert.Contains("Count_txt: 30", PagesTests.Page(s, "GameOver"));
+        scene.Run("click GameOver_Collect_btn");
+        s = scene.Run("wait 2");
+        Assert.Equal(40, PagesTests.Count(s, "Coin"));
+        Assert.Contains("state: GamePlay", s);
+        Assert.Equal("", PagesTests.Page(s, "GameOver"));
+    }
+}
