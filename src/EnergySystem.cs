@@ -124,7 +124,7 @@ public class EnergySystem : MonoBehaviour
     {
         // Passes the missing amount because the setter adds to the current value.
         nowHp = (ObscuredInt)(capecity - nowHp);
-        Init();
+        UpdateShower();
     }
 
     void UpdateValue(uint _value)

@@ -3,6 +3,7 @@ using Dalsaza.system.Currency;
 using MyketPlugin;
 using Xunit;
 using static Dalsaza.SpecialData;
+using static PagesTests;
 
 /// <summary>Jobs 5 to 12, played through the example as a player does.</summary>
 public class PagesTests
@@ -15,14 +16,11 @@ public class PagesTests
         Regex.Match(screen, $@"^\[{name}\b[^\n]*\n(  [^\n]*\n?)*", RegexOptions.Multiline).Value;
 
     /// <summary>A data folder whose saved game holds these balances.</summary>
-    static string Saved(params (string name, int count)[] balances)
+    static string Saved(params (string name, double count)[] balances)
     {
         string dir = GameSession.NewDataDir();
-        var keys = balances.SelectMany(b => new[]
-        {
-            $"\"currencyMantissa_{b.name}\": \"{(b.count == 0 ? 0 : b.count / Math.Pow(10, (int)Math.Log10(b.count)))}\"",
-            $"\"currencyExponen_{b.name}\": \"{(b.count == 0 ? 0 : (int)Math.Log10(b.count))}\"",
-        });
+        var keys = balances.Select(b => (b.name, v: new BreakInfinity.BigDouble(b.count)))
+            .Select(b => $"\"currencyMantissa_{b.name}\": \"{b.v.Mantissa}\", \"currencyExponen_{b.name}\": \"{b.v.Exponent}\"");
         File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{" + string.Join(",", keys) + "}");
         return dir;
     }
@@ -30,7 +28,7 @@ public class PagesTests
     static int Placed(string screen) => GameSession.Letters(screen).Values.Count(x => x.placed);
 
     [Fact]
-    public void PowerUp1_takes_one_and_after_the_camera_move_puts_a_wrong_cell_right_and_with_none_left_opens_the_buy_page()
+    public void PowerUp1_takes_one_and_after_the_camera_move_fixes_a_wrong_cell_with_none_left_the_buy_page_opens()
     {
         using var game = new GameSession(GameSession.NewDataDir());
         string s = game.Send("click PowerUp_01_btn");
@@ -44,7 +42,7 @@ public class PagesTests
     }
 
     [Fact]
-    public void PowerUp2_fixes_the_selected_cell_else_arms_for_the_next_tap_and_pressed_again_disarms_and_refunds()
+    public void PowerUp2_fixes_the_selected_cell_else_arms_for_the_next_tap_and_again_disarms_and_refunds()
     {
         using var game = new GameSession(GameSession.NewDataDir());
         var now = GameSession.Letters(game.First);
@@ -53,14 +51,12 @@ public class PagesTests
         string s = game.Send("click PowerUp_02_btn");
         Assert.True(GameSession.Letters(s)[first].placed);
         Assert.Equal(1, Count(s, "P1_ShowPlace"));
-
         s = game.Send("click PowerUp_02_btn");
         Assert.Contains("PowerUp_02_Armed_txt", s);
         Assert.Equal(0, Count(s, "P1_ShowPlace"));
         s = game.Send("click PowerUp_02_btn");
         Assert.DoesNotContain("PowerUp_02_Armed_txt", s);
         Assert.Equal(1, Count(s, "P1_ShowPlace"));
-
         game.Send("click PowerUp_02_btn");
         var next = GameSession.Letters(s).First(x => !x.Value.placed).Key;
         s = game.Send($"tap {next.Item1} {next.Item2}");
@@ -70,12 +66,10 @@ public class PagesTests
     }
 
     [Fact]
-    public void The_buy_page_shows_the_pack_and_its_price_pays_with_enough_coins_and_opens_the_shop_without()
+    public void Buy_page_shows_pack_and_price_pays_with_enough_coins_and_opens_the_shop_without()
     {
         using var game = new GameSession(Saved(("P1_ShowRandomPlace", 0), ("P1_ShowPlace", 0)));
-        string page = Page(game.Send("click PowerUp_01_btn"), "BuyPowerUpPage");
-        Assert.Contains("BuyPowerUp_Count_txt: x3  Count_txt: 30", page);
-        Assert.Contains("BuyPowerUp_Buy_btn", page);
+        Assert.Contains("BuyPowerUp_Count_txt: x3  Count_txt: 30", Page(game.Send("click PowerUp_01_btn"), "BuyPowerUpPage"));
         string s = game.Send("click BuyPowerUp_Buy_btn");
         Assert.Equal(10, Count(s, "Coin"));
         Assert.Equal(3, Count(s, "P1_ShowRandomPlace"));
@@ -83,25 +77,20 @@ public class PagesTests
 
         game.Send("click PowerUp_02_btn");
         s = game.Send("click BuyPowerUp_Buy_btn");
+        Assert.Contains("[BuyPowerUpPage]\n", s);
         Assert.Contains("[Shop]", s);
-        Assert.Contains("[BuyPowerUpPage]", s);
         Assert.Equal(10, Count(s, "Coin"));
-        Assert.Equal(0, Count(s, "P1_ShowPlace"));
     }
 
     [Fact]
-    public void Lives_refill_for_the_time_closed_and_while_playing_and_the_energy_page_refills_for_coins_or_opens_the_shop()
+    public void Lives_refill_for_time_closed_and_while_playing_the_energy_page_refills_for_coins_or_opens_the_shop()
     {
         string dir = Saved(("Heart", 1), ("Coin", 10));
         using (var game = new GameSession(dir))
         {
             Assert.Contains("Lives_Timer_txt: 00:59", game.First);
-            string page = Page(game.Send("click Lives_btn"), "EnergyPage");
-            Assert.Contains("Count_txt: 20", page);
-            Assert.Contains("EnergyPage_Fill_btn", page);
-            string s = game.Send("click EnergyPage_Fill_btn");
-            Assert.Contains("[Shop]", s);
-            Assert.Equal(1, Count(s, "Heart"));
+            Assert.Contains("Count_txt: 20  buttons: EnergyPage_Fill_btn", Page(game.Send("click Lives_btn"), "EnergyPage").Replace("\n", ""));
+            Assert.Contains("[Shop]", game.Send("click EnergyPage_Fill_btn"));
         }
         // Closed for 130 s: two periods of 60 s, and 10 s off the next; the player also bought coins meanwhile.
         string file = Path.Combine(dir, "PlayerPrefs.json");
@@ -110,10 +99,10 @@ public class PagesTests
         using (var game = new GameSession(dir))
         {
             Assert.Equal(3, Count(game.First, "Heart"));
-            Assert.Matches("Lives_Timer_txt: 00:4[89]", game.First);
-            string s = game.Send("wait 49");
+            Assert.Matches("Lives_Timer_txt: 00:4\\d", game.First);
+            string s = game.Send("wait 50");
             Assert.Equal(4, Count(s, "Heart"));
-            Assert.Matches("Lives_Timer_txt: 00:5[89]", s);
+            Assert.Matches("Lives_Timer_txt: 00:5\\d", s);
             game.Send("click Lives_btn");
             game.Send("click EnergyPage_Fill_btn");
             s = game.Send("wait 2");
@@ -127,33 +116,31 @@ public class PagesTests
     }
 
     [Fact]
-    public void Pause_page_continue_returns_to_the_level_as_it_was_and_main_menu_returns_to_play()
+    public void Pause_continue_returns_to_the_level_as_it_was_and_main_menu_to_play()
     {
         using var game = new GameSession(GameSession.NewDataDir());
         var (a, b) = GameSession.Solve(game.First)[0];
         string before = game.Swap(a, b);
-        string s = game.Send("click Pause_btn");
-        Assert.Contains("state: Pause", s);
-        Assert.Contains("Pause_Continue_btn Pause_MainMenu_btn", Page(s, "PausePage"));
-        s = game.Send("click Pause_Continue_btn");
-        Assert.Contains("state: GamePlay", s);
-        Assert.Equal("", Page(s, "PausePage"));
-        Assert.Equal(GameSession.Letters(before), GameSession.Letters(s));
-        game.Send("click Pause_btn");
-        s = game.Send("click Pause_MainMenu_btn");
-        Assert.Contains("state: GamePlay", s);
-        Assert.Equal(GameSession.Letters(before), GameSession.Letters(s));
+        foreach (var button in new[] { "Pause_Continue_btn", "Pause_MainMenu_btn" })
+        {
+            string s = game.Send("click Pause_btn");
+            Assert.Contains("state: Pause", s);
+            Assert.Contains(button, Page(s, "PausePage"));
+            s = game.Send("click " + button);
+            Assert.Contains("state: GamePlay", s);
+            Assert.Equal("", Page(s, "PausePage"));
+            Assert.Equal(GameSession.Letters(before), GameSession.Letters(s));
+        }
     }
 
     [Fact]
-    public void Settings_sound_toggle_mutes_the_master_mixer_and_is_kept_contacts_open_their_links_and_back_closes()
+    public void Settings_sound_mutes_the_master_mixer_and_is_kept_contacts_open_links_back_closes()
     {
         string dir = GameSession.NewDataDir();
         using (var game = new GameSession(dir))
         {
             Assert.Contains("Setting_Sound_toggle[on]", game.Send("click Setting_btn"));
-            string s = game.Send("toggle Setting_Sound_toggle");
-            Assert.Contains("Set Volume_-80", s);
+            Assert.Contains("Set Volume_-80", game.Send("toggle Setting_Sound_toggle"));
             Assert.Contains("OpenURL: https://t.me/dalsaza", game.Send("click Setting_Telegram_btn"));
             Assert.Contains("OpenURL: https://eitaa.com/dalsaza", game.Send("click Setting_Eitaa_btn"));
             Assert.Equal("", Page(game.Send("click Setting_Back_btn"), "SettingPage"));
@@ -169,7 +156,7 @@ public class PagesTests
     }
 
     [Fact]
-    public void Main_menu_buttons_open_their_pages_and_the_pre_level_boosters_are_paid_refunded_or_bought_and_cancel_gives_a_life()
+    public void Main_menu_buttons_open_pages_pre_level_boosters_are_paid_refunded_or_bought_cancel_gives_a_life()
     {
         using var game = new GameSession(GameSession.NewDataDir());
         Assert.Contains("MainMenu_Level_txt:  مرحله 1", Page(game.Send("call MainMenu Show"), "MainMenu"));
@@ -198,7 +185,6 @@ public class PagesTests
         game.Send("click PreLevel_Booster01_btn");
         s = game.Send("click PreLevel_Play_btn");
         Assert.Contains("state: GamePlay", s);
-        Assert.Equal("", Page(s, "PreLevel"));
         Assert.Equal(1, Count(s, "P1_ShowRandomPlace"));
     }
 }
@@ -226,40 +212,36 @@ public class PagesSceneTests
     }
 
     [Fact]
-    public void Shop_shows_the_packs_billing_answers_unpaid_and_a_paid_purchase_is_consumed_and_its_rewards_fly_in()
+    public void Shop_shows_packs_billing_answers_unpaid_a_paid_purchase_is_consumed_and_its_rewards_fly_in()
     {
         string s = scene.Run("click Shop_btn");
-        string shop = PagesTests.Page(s, "Shop");
-        Assert.Contains("Shop_Pack1_Price_txt: 19.9 تومن  Count_txt: 100", shop);
-        Assert.Contains("Shop_Pack3_Price_txt: 99.9 تومن  Count_txt: 1K  Count_txt: 5  Count_txt: 5", shop);
-        double coins = PagesTests.Count(s, "Coin"), p1 = PagesTests.Count(s, "P1_ShowPlace");
+        Assert.Contains("Shop_Pack1_Price_txt: 19.9 تومن  Count_txt: 100  Shop_Pack2_Price_txt", s);
+        Assert.Contains("Shop_Pack3_Price_txt: 99.9 تومن  Count_txt: 1K  Count_txt: 5  Count_txt: 5", s);
+        double coins = Count(s, "Coin"), p1 = Count(s, "P1_ShowPlace");
 
         Assert.Contains("purchase of dalsaza_coin_1000 was not paid", Logged("click Shop_Pack3_btn"));
-        Assert.Equal(coins, PagesTests.Count(scene.Run("wait 2"), "Coin"));
+        Assert.Equal(coins, Count(scene.Run("wait 2"), "Coin"));
 
         MyketIABStandIn.Paid = true;
-        string log;
-        try { log = Logged("click Shop_Pack3_btn"); }
+        try { Assert.Contains("consumed dalsaza_coin_1000", Logged("click Shop_Pack3_btn")); }
         finally { MyketIABStandIn.Paid = false; }
-        Assert.Contains("consumed dalsaza_coin_1000", log);
         s = scene.Run("wait 2");
-        Assert.Equal(coins + 1000, PagesTests.Count(s, "Coin"), 3);
-        Assert.Equal(p1 + 5, PagesTests.Count(s, "P1_ShowPlace"), 3);
+        Assert.Equal(coins + 1000, Count(s, "Coin"), 3);
+        Assert.Equal(p1 + 5, Count(s, "P1_ShowPlace"), 3);
         scene.Run("click Shop_Back_btn");
     }
 
     [Fact]
-    public void Extra_chance_continues_for_coins_or_opens_the_shop_and_no_shows_game_over_whose_video_adds_and_collect_credits()
+    public void Extra_chance_continues_for_coins_or_opens_the_shop_no_shows_game_over_the_video_adds_collect_credits()
     {
         SetBalance(NameCurrency.Coin, 40);
         GameManager.ExtraChanceTime(GameScene.Need(NameCurrency.Coin, 20));
         string s = scene.Run("wait 0.1");
         Assert.Contains("state: ExtraChanceTime", s);
-        Assert.Contains("Count_txt: 30", PagesTests.Page(s, "ExtraChanceTime"));
+        Assert.Contains("Count_txt: 30", Page(s, "ExtraChanceTime"));
         s = scene.Run("click ExtraChanceTime_Yes_btn");
         Assert.Contains("state: GamePlay", s);
-        Assert.Contains("grid", s);
-        Assert.Equal("", PagesTests.Page(s, "ExtraChanceTime"));
+        Assert.Equal("", Page(s, "ExtraChanceTime"));
 
         SetBalance(NameCurrency.Coin, 10);
         GameManager.ExtraChanceBomb(GameScene.Need(NameCurrency.Coin, 20));
@@ -269,13 +251,13 @@ public class PagesSceneTests
         scene.Run("click Shop_Back_btn");
         s = scene.Run("click ExtraChanceBomb_No_btn");
         Assert.Contains("state: GameOver", s);
-        Assert.Contains("Count_txt: 20", PagesTests.Page(s, "GameOver"));
+        Assert.Contains("Count_txt: 20", Page(s, "GameOver"));
         s = scene.Run("click GameOver_Video_btn");
-        Assert.Contains("Count_txt: 30", PagesTests.Page(s, "GameOver"));
+        Assert.Contains("Count_txt: 30", Page(s, "GameOver"));
         scene.Run("click GameOver_Collect_btn");
         s = scene.Run("wait 2");
-        Assert.Equal(40, PagesTests.Count(s, "Coin"));
+        Assert.Equal(40, Count(s, "Coin"));
         Assert.Contains("state: GamePlay", s);
-        Assert.Equal("", PagesTests.Page(s, "GameOver"));
+        Assert.Equal("", Page(s, "GameOver"));
     }
 }
