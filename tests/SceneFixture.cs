@@ -9,7 +9,6 @@ public sealed class SceneFixture
 {
     public SceneFixture()
     {
-        Environment.SetEnvironmentVariable("GAME_WEB_BASE", StandInServer.Server.Start());
         GameScene.Load();
         EngineHost.Frame();
     }

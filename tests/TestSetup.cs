@@ -2,7 +2,10 @@ using System.Runtime.CompilerServices;
 
 static class TestSetup
 {
-    /// <summary>Each test run keeps its saved game in its own data folder, and draws repeatable random numbers.</summary>
+    /// <summary>
+    /// Each test run keeps its saved game in its own data folder, draws repeatable random numbers, and sends every
+    /// web request to the stand-in server on this machine.
+    /// </summary>
     [ModuleInitializer]
     internal static void Init()
     {
@@ -10,5 +13,6 @@ static class TestSetup
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
         Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "7");
+        Environment.SetEnvironmentVariable("GAME_WEB_BASE", StandInServer.Server.Start());
     }
 }
