@@ -153,10 +153,7 @@ public static partial class GameScene
         hud.setting_btn = Btn("Setting_btn", root);
         Counter("Coin_Counter", root, NameCurrency.Coin);
 
-        var reward = Make<CurrencyGroupShower_Item>("RewardLevel", root);
-        reward.icon_img = Img("Icon", reward.gameObject);
-        reward.count_Txt = Txt("Count_txt", reward.gameObject);
-        hud.rewardLvl = reward;
+        hud.rewardLvl = Shower("RewardLevel", root);
         hud.trueAni = Add<Animator>(Obj("True_Effect", root));
 
         hud.powerUp_01 = PowerUp("PowerUp_01_btn", root, NameCurrency.P1_ShowRandomPlace);
