@@ -8,6 +8,7 @@ using static Dalsaza.SpecialData;
 
 public static partial class GameScene
 {
+    public static Camera mainCamera;
     public static Config config;
     public static CurrencyData currencyData;
     public static HUD hud;
@@ -19,7 +20,7 @@ public static partial class GameScene
     /// <summary>The camera and the currencies come first: the others read them in their Awake.</summary>
     static void BuildManagers()
     {
-        var cam = Make<Camera>("Main Camera", Root);
+        var cam = mainCamera = Make<Camera>("Main Camera", Root);
         cam.orthographic = true;
         cam.orthographicSize = 7; // CameraTable sets it by the screen's ratio in its Awake
         cam.transform.position = new Vector3(0, 0, -10);
@@ -62,7 +63,7 @@ public static partial class GameScene
 
     static void BuildGame()
     {
-        var cam = Camera.main ?? Root.GetComponentInChildren<Camera>(true);
+        var cam = mainCamera;
         var cameraT = Add<CameraT>(cam.gameObject);
         var table = Add<CameraTable>(cam.gameObject);
         Set(table, "defaultAspect9_16", 5f);

@@ -14,7 +14,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -31,26 +30,10 @@ namespace UnityEngine
         public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; protected set; }
-        public float progress => isDone ? 1f : 0f;
-        public event Action<AsyncOperation> completed;
-        protected void Complete() { isDone = true; completed?.Invoke(this); }
+        protected void Complete() { isDone = true; }
     }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
@@ -58,24 +41,22 @@ namespace UnityEngine
     {
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal readonly IEnumerator Root;
         object waitingFor;
         float waitUntil;
         int frameStarted;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; Root = routine; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
         internal void Stop() { done = true; stack.Clear(); owner.coroutines.Remove(this); }
 
-        /// <summary>Resumes when what it waits for is over; phase is "update", "fixed" or "end".</summary>
+        /// <summary>Resumes when what it waits for is over; phase is "update" or "end".</summary>
         internal void Tick(string phase)
         {
             if (done || (phase == "update" && Time.frameCount == frameStarted)) return;
             switch (waitingFor)
             {
                 case WaitForEndOfFrame _: if (phase != "end") return; break;
-                case WaitForFixedUpdate _: if (phase != "fixed") return; break;
                 case WaitForSeconds _: if (phase != "update" || Time.time < waitUntil) return; break;
                 case Coroutine c: if (phase != "update" || !c.done) return; break;
                 case AsyncOperation op: if (phase != "update" || !op.isDone) return; break;

@@ -235,7 +235,6 @@ namespace UnityEngine
                 fixedTime -= Time.fixedDeltaTime;
                 Time.fixedUnscaledDeltaTime = Time.fixedDeltaTime / Time.timeScale;
                 foreach (var b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "FixedUpdate");
-                Tick("fixed");
             }
 
             List<MonoBehaviour> fresh;
