@@ -1,5 +1,5 @@
 // Stand-in for an Android phone (not the engine's code): the Java classes the game's scripts reach through AndroidJavaClass/AndroidJavaObject,
-// and the host's handle on the phone (install and remove packages, see what was started).
+// and the host's handle on the phone (install and remove packages).
 using System;
 using System.Collections.Generic;
 
@@ -19,7 +19,6 @@ namespace UnityEngine
 
         static readonly HashSet<string> knownClasses = new HashSet<string> { UnityPlayer, Intent, Uri };
         static readonly List<string> installed = new List<string>();
-        static readonly List<string> started = new List<string>();
         static bool ownInstalled;
         static AndroidJavaObject currentActivity;
 
@@ -47,17 +46,6 @@ namespace UnityEngine
         }
 
         public static IReadOnlyList<string> InstalledPackages { get { EnsureOwn(); return installed.ToArray(); } }
-
-        /// <summary>What startActivity started, in order, e.g. "VIEW myket://comment?id=..." or "launch com.some.game".</summary>
-        public static IReadOnlyList<string> StartedActivities => started.ToArray();
-
-        /// <summary>Back to a fresh phone: only the game's own package, nothing started.</summary>
-        public static void Reset()
-        {
-            installed.Clear();
-            started.Clear();
-            ownInstalled = false;
-        }
 
         static void EnsureOwn()
         {
@@ -201,7 +189,6 @@ namespace UnityEngine
                 var shortAction = action == null ? "" : action.Substring(action.LastIndexOf('.') + 1);
                 what = (shortAction + " " + (dataObj?.ToString() ?? "") + (package != null ? " " + package : "")).Trim();
             }
-            started.Add(what);
             Debug.Log("startActivity: " + what);
         }
 

@@ -11,7 +11,6 @@ namespace UnityEngine.Networking
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
         public const string kHttpVerbPUT = "PUT";
 
         public string url { get; set; }
@@ -31,12 +30,9 @@ namespace UnityEngine.Networking
         public bool isHttpError => result == Result.ProtocolError;
 
         readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-        readonly Dictionary<string, string> responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         UnityWebRequestAsyncOperation operation;
         bool disposed;
 
-        public UnityWebRequest() : this(null, kHttpVerbGET) { }
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
         public UnityWebRequest(string url, string method)
         {
             this.url = url;
@@ -58,30 +54,12 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Put(string uri, byte[] bodyData) =>
             new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
 
-        public static UnityWebRequest Post(string uri, string postData) =>
-            Post(uri, postData, "application/x-www-form-urlencoded");
-
-        public static UnityWebRequest Post(string uri, string postData, string contentType)
-        {
-            var upload = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(postData ?? "")) { contentType = contentType };
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-        }
-
         public void SetRequestHeader(string name, string value)
         {
             if (isDone || operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its request headers cannot be altered");
             headers.RemoveAll(h => string.Equals(h.Key, name, StringComparison.OrdinalIgnoreCase));
             headers.Add(new KeyValuePair<string, string>(name, value));
         }
-
-        public string GetRequestHeader(string name)
-        {
-            foreach (var h in headers)
-                if (string.Equals(h.Key, name, StringComparison.OrdinalIgnoreCase)) return h.Value;
-            return null;
-        }
-
-        public string GetResponseHeader(string name) => responseHeaders.TryGetValue(name, out var v) ? v : null;
 
         /// <summary>Sends the request and waits for its answer before returning; the operation is already done.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -127,8 +105,6 @@ namespace UnityEngine.Networking
                 using var cts = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(seconds));
                 using var response = WebTarget.Client.Send(message, HttpCompletionOption.ResponseContentRead, cts.Token);
                 responseCode = (long)response.StatusCode;
-                foreach (var h in response.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
-                foreach (var h in response.Content.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
                 using (var stream = response.Content.ReadAsStream(cts.Token))
                 using (var copy = new System.IO.MemoryStream())
                 {

@@ -11,7 +11,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
@@ -33,13 +32,7 @@ namespace UnityEngine
             }
         }
 
-        public static NetworkReachability internetReachability => reachability;
-
-        /// <summary>Set by the host: whether the phone has a connection.</summary>
-        public static void SetInternetReachability(NetworkReachability value) => reachability = value;
-
-        /// <summary>Raised by LoadLevel with the scene's index, for the host to load it.</summary>
-        public static event Action<int> levelLoadRequested;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
@@ -47,7 +40,6 @@ namespace UnityEngine
         public static void LoadLevel(int index)
         {
             Console.WriteLine("LoadLevel: " + index);
-            levelLoadRequested?.Invoke(index);
         }
     }
 }
