@@ -37,7 +37,7 @@ public static class Commands
     {
         var play = GameManager.gamePlay;
         var trigger = UnityEngine.Object.FindObjectOfType<GridTrigger>();
-        if (play == null || trigger == null) { Console.WriteLine("the grid is not on the screen"); return; }
+        if (play == null || !play.gameObject.activeInHierarchy || trigger == null) { Console.WriteLine("the grid is not on the screen"); return; }
         int cols = play.colum;
         if (row < 0 || col < 0 || col >= cols || row * cols + col >= play.activePlace.Count) { Console.WriteLine("no such cell"); return; }
         Vector3 at = Camera.main.WorldToScreenPoint(play.activePlace[row * cols + col].transform.position);

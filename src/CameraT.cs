@@ -12,6 +12,7 @@ public class CameraT : MonoBehaviour
     /// </summary>
     public Vector2 min = new Vector2(100, 100);
     public Vector2 max = new Vector2(-100, -100);
+    Vector2 startMin, startMax;
     
     Vector3 prevPos = Vector3.zero;
     Vector3 nowPos = Vector3.zero;
@@ -34,6 +35,17 @@ public class CameraT : MonoBehaviour
     private void Awake()
     {
         cam = Camera.main;
+        startMin = min;
+        startMax = max;
+    }
+
+    /// <summary>
+    /// Puts back the initial bounds, so each level's cells set them afresh.
+    /// </summary>
+    public void ResetMinMax()
+    {
+        min = startMin;
+        max = startMax;
     }
 
     /// <summary>

@@ -167,7 +167,7 @@ public class GameManager : StateBase
         SetState(State.ExtraChanceTime);
         extraChanceTime.Show(level.config.priceExtraChance, () =>
         {
-            if (level.config.priceExtraChance.Available)
+            if (level.config.priceExtraChance.Use())
             {
                 Continue();
                 level.Continue();
@@ -192,7 +192,7 @@ public class GameManager : StateBase
         SetState(State.ExtraChanceBomb);
         extraChanceBomb.Show(level.config.priceExtraChance, () =>
         {
-            if (level.config.priceExtraChance.Available)
+            if (level.config.priceExtraChance.Use())
             {
                 Continue();
                 level.Continue();
@@ -236,11 +236,8 @@ public class GameManager : StateBase
 
         if (win.x2Reward)
         {
-            if (_extraReward)
-            {
-                // Doubling replaces the ad bonus; in this branch no interstitial is shown.
-                reward.count *= 2;
-            }
+            // The page has already doubled the reward it shows; in this branch no interstitial
+            // is shown.
         }
         else
         {

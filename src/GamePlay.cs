@@ -129,7 +129,11 @@ public class GamePlay : StateBase
         gameObject.SetActive(true);
         GameManager.gamePlay = this;
 
-        selectPowerUp = false;
+        // A reload while power-up 2 is armed disarms it and gives its price back.
+        if (selectPowerUp)
+        {
+            ShowSelected_P2();
+        }
         reward = _reward;
         isplaying = true;
         // Pooled places from the previous level are hidden and the list is emptied before the new
@@ -139,6 +143,7 @@ public class GamePlay : StateBase
         
         levelData = _level;
         LoadPuzzle();
+        camera.ResetMinMax();
         int tableSize = table.Count;
         int v = 0;
         activePlaceCount = 0;
@@ -390,9 +395,20 @@ public class GamePlay : StateBase
 
     //------>[Ended]
 
+    /// <summary>
+    /// The boosters were paid on the pre-level page, so neither takes a power-up's price here.
+    /// </summary>
     internal void SetBooster(bool booster_01, bool booster_02)
     {
-
+        if (booster_01)
+        {
+            PowerUp_01();
+        }
+        if (booster_02)
+        {
+            selectPowerUp = true;
+            hud.SetPowerUpObj(true);
+        }
     }
     //  --->[Core]
     public bool CheckTrue()

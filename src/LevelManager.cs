@@ -12,6 +12,7 @@ public class LevelManager : StateBase
     public int indexLevel;
     public GamePlay gamePlay;
     public Config config;
+    bool booster_01, booster_02;
     [XmlRoot("q2")]
     [System.Serializable]
     public class Q2
@@ -105,6 +106,9 @@ public class LevelManager : StateBase
     {
         gamePlay.LoadLevel(FindLevel(), config.firstReward);
         gamePlay.swapFee = config.swapFee;
+        // Boosters chosen on the pre-level page apply once, to the level that play loads.
+        gamePlay.SetBooster(booster_01, booster_02);
+        booster_01 = booster_02 = false;
 
         GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, indexLevel.ToString());
         GameAnalytics.NewDesignEvent("Play_"+indexLevel.ToString());
@@ -160,8 +164,9 @@ public class LevelManager : StateBase
 
     }
 
-    internal void SetBooster(bool booster_01, bool booster_02)
+    internal void SetBooster(bool _booster_01, bool _booster_02)
     {
-
+        booster_01 = _booster_01;
+        booster_02 = _booster_02;
     }
 }

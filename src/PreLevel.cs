@@ -55,7 +55,10 @@ public class PreLevel : PageStructure
 
         cancel_btn.onClick = () =>
         {
-            // Cancelling gives 1 hp back to the energy system before returning to the menu.
+            // Cancelling refunds the selected boosters and gives 1 hp back to the energy system
+            // before returning to the menu.
+            booster_01.Cancel();
+            booster_02.Cancel();
             GameManager.energySystem.AddHp(1, false);
             GameManager.MainMenu();
         };

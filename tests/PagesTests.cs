@@ -116,20 +116,24 @@ public class PagesTests
     }
 
     [Fact]
-    public void Pause_continue_returns_to_the_level_as_it_was_and_main_menu_to_play()
+    public void Pause_keeps_taps_off_the_grid_continue_returns_to_the_level_as_it_was_disarmed_and_main_menu_to_play()
     {
         using var game = new GameSession(GameSession.NewDataDir());
         var (a, b) = GameSession.Solve(game.First)[0];
         string before = game.Swap(a, b);
+        Assert.Equal(1, Count(game.Send("click PowerUp_02_btn"), "P1_ShowPlace"));
         foreach (var button in new[] { "Pause_Continue_btn", "Pause_MainMenu_btn" })
         {
             string s = game.Send("click Pause_btn");
             Assert.Contains("state: Pause", s);
             Assert.Contains(button, Page(s, "PausePage"));
+            Assert.Contains("the grid is not on the screen", game.Send($"tap {a.Item1} {a.Item2}"));
             s = game.Send("click " + button);
             Assert.Contains("state: GamePlay", s);
             Assert.Equal("", Page(s, "PausePage"));
             Assert.Equal(GameSession.Letters(before), GameSession.Letters(s));
+            Assert.DoesNotContain("PowerUp_02_Armed_txt", s);
+            Assert.Equal(2, Count(s, "P1_ShowPlace"));
         }
     }
 
@@ -156,9 +160,9 @@ public class PagesTests
     }
 
     [Fact]
-    public void Main_menu_buttons_open_pages_pre_level_boosters_are_paid_refunded_or_bought_cancel_gives_a_life()
+    public void Main_menu_buttons_open_pages_pre_level_boosters_are_paid_refunded_or_bought_and_act_on_play_cancel_refunds_and_gives_a_life()
     {
-        using var game = new GameSession(GameSession.NewDataDir());
+        using var game = new GameSession(Saved(("P1_ShowPlace", 3)));
         Assert.Contains("MainMenu_Level_txt:  مرحله 1", Page(game.Send("call MainMenu Show"), "MainMenu"));
         Assert.Contains("[Shop]", game.Send("click MainMenu_Shop_btn"));
         game.Send("click Shop_Back_btn");
@@ -172,20 +176,25 @@ public class PagesTests
         Assert.Contains("PreLevel_Play_btn PreLevel_Cancel_btn", Page(s, "PreLevel"));
         Assert.Equal(1, Count(game.Send("click PreLevel_Booster01_btn"), "P1_ShowRandomPlace"));
         Assert.Equal(2, Count(game.Send("click PreLevel_Booster01_btn"), "P1_ShowRandomPlace"));
-        s = game.Send("click PreLevel_Booster02_btn");
-        Assert.Contains("[BuyPowerUpPage]", s);
-        Assert.Equal(2, Count(s, "P1_ShowPlace"));
-        game.Send("click BuyPowerUp_Back_btn");
+        game.Send("click PreLevel_Booster01_btn");
+        Assert.Equal(0, Count(game.Send("click PreLevel_Booster02_btn"), "P1_ShowPlace"));
         s = game.Send("click PreLevel_Cancel_btn");
-        Assert.Equal(4, Count(s, "Heart"));
+        Assert.Equal((4, 2, 3), (Count(s, "Heart"), Count(s, "P1_ShowRandomPlace"), Count(s, "P1_ShowPlace")));
         Assert.Contains("state: GamePlay", s);
 
         game.Send("call MainMenu Show");
         game.Send("click MainMenu_Play_btn");
         game.Send("click PreLevel_Booster01_btn");
+        game.Send("click PreLevel_Booster02_btn");
         s = game.Send("click PreLevel_Play_btn");
         Assert.Contains("state: GamePlay", s);
-        Assert.Equal(1, Count(s, "P1_ShowRandomPlace"));
+        Assert.Contains("PowerUp_02_Armed_txt", s);
+        Assert.Equal((1, 0), (Count(s, "P1_ShowRandomPlace"), Count(s, "P1_ShowPlace")));
+        Assert.True(Placed(game.Send("wait 1")) > Placed(s));
+
+        game.Send("call MainMenu Show");
+        game.Send("click MainMenu_Play_btn");
+        Assert.Contains("[BuyPowerUpPage]", game.Send("click PreLevel_Booster02_btn"));
     }
 }
 
@@ -232,7 +241,7 @@ public class PagesSceneTests
     }
 
     [Fact]
-    public void Extra_chance_continues_for_coins_or_opens_the_shop_no_shows_game_over_the_video_adds_collect_credits()
+    public void Extra_chance_yes_pays_and_continues_or_opens_the_shop_no_shows_game_over_and_collect_credits_the_doubled_reward_shown()
     {
         SetBalance(NameCurrency.Coin, 40);
         GameManager.ExtraChanceTime(GameScene.Need(NameCurrency.Coin, 20));
@@ -242,21 +251,26 @@ public class PagesSceneTests
         s = scene.Run("click ExtraChanceTime_Yes_btn");
         Assert.Contains("state: GamePlay", s);
         Assert.Equal("", Page(s, "ExtraChanceTime"));
+        Assert.Equal(10, Count(s, "Coin"));
 
-        SetBalance(NameCurrency.Coin, 10);
-        GameManager.ExtraChanceBomb(GameScene.Need(NameCurrency.Coin, 20));
-        s = scene.Run("click ExtraChanceBomb_Yes_btn");
-        Assert.Contains("[Shop]", s);
-        Assert.Contains("state: ExtraChanceBomb", s);
-        scene.Run("click Shop_Back_btn");
-        s = scene.Run("click ExtraChanceBomb_No_btn");
-        Assert.Contains("state: GameOver", s);
-        Assert.Contains("Count_txt: 20", Page(s, "GameOver"));
-        s = scene.Run("click GameOver_Video_btn");
-        Assert.Contains("Count_txt: 30", Page(s, "GameOver"));
-        scene.Run("click GameOver_Collect_btn");
+        GameManager.win.x2Reward = GameManager.gameOver.x2Reward = true;
+        try
+        {
+            GameManager.ExtraChanceBomb(GameScene.Need(NameCurrency.Coin, 20));
+            s = scene.Run("click ExtraChanceBomb_Yes_btn");
+            Assert.Contains("[Shop]", s);
+            Assert.Contains("state: ExtraChanceBomb", s);
+            scene.Run("click Shop_Back_btn");
+            s = scene.Run("click ExtraChanceBomb_No_btn");
+            Assert.Contains("state: GameOver", s);
+            Assert.Contains("Count_txt: 20", Page(s, "GameOver"));
+            s = scene.Run("click GameOver_Video_btn");
+            Assert.Contains("Count_txt: 40", Page(s, "GameOver"));
+            scene.Run("click GameOver_Collect_btn");
+        }
+        finally { GameManager.win.x2Reward = GameManager.gameOver.x2Reward = false; }
         s = scene.Run("wait 2");
-        Assert.Equal(40, Count(s, "Coin"));
+        Assert.Equal(50, Count(s, "Coin"));
         Assert.Contains("state: GamePlay", s);
         Assert.Equal("", Page(s, "GameOver"));
     }

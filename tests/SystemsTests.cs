@@ -91,7 +91,7 @@ public class SystemsTests
     }
 
     [Fact]
-    public void Achievement_progress_by_use_is_kept_each_level_pays_once_and_the_last_is_marked_finished()
+    public void Achievement_progress_by_use_is_kept_each_level_pays_once_and_the_last_is_marked_finished_and_pays_no_more()
     {
         string dir = Dir(null);
         using (var game = new GameSession(dir))
@@ -119,6 +119,8 @@ public class SystemsTests
             Assert.Contains("Value_txt: 30/30", s);
             Assert.Contains("Completed_txt: تکمیل شد", s);
             Assert.Contains("(Achievement_Claim_btn)", s);
+            game.Send("call AchivmentTest Use");
+            Assert.Contains("can't be clicked", game.Send("click Achievement_Claim_btn"));
         }
     }
 
@@ -231,7 +233,7 @@ public class SystemsSceneTests
     }
 
     [Fact]
-    public void Sounds_play_by_id_through_their_category_loop_music_keeps_its_source_stop_and_master_volume()
+    public void Sounds_play_by_id_through_their_category_loop_music_keeps_its_source_stop_stops_that_sound_only_master_volume_and_category_mute()
     {
         var sound = GameScene.soundController;
         sound.Stop((int)Sound.Music.Matn);
@@ -241,8 +243,12 @@ public class SystemsSceneTests
         sound.Play((int)Sound.Sfx.Star, 2f);
         var sfx = sound.players[1].audioSource;
         Assert.Equal(("Sfx_Star", 2f, sound.players[1].mixer), (sfx.clip.name, sfx.pitch, sfx.outputAudioMixerGroup));
+        sound.Play(Sound.Sfx.Lose);
+        var lose = sound.players[1].audioSource;
         sound.Stop((int)Sound.Sfx.Star);
-        Assert.False(sfx.isPlaying);
+        Assert.Equal((false, true), (sfx.isPlaying, lose.isPlaying));
+        sound.Stop((int)Sound.Sfx.Lose);
+        Assert.False(lose.isPlaying);
         GameScene.convertor.convert_Btn.GetComponent<SoundEvent>().PlaySound();
         Assert.Equal("Sfx_Coin_Gain", sound.players[1].audioSource.clip.name);
 
@@ -259,6 +265,10 @@ public class SystemsSceneTests
         }
         finally { toggle.isOn = true; }
         Assert.True(GameScene.mixer.GetFloat("Master", out float on) && on == 0);
+        sound.MuteCategoryMixer(Sound.Category.Sfx);
+        Assert.True(GameScene.mixer.GetFloat("Sfx", out float sfxMuted) && sfxMuted == -80);
+        sound.UnMuteCategoryMixer(Sound.Category.Sfx);
+        Assert.True(GameScene.mixer.GetFloat("Sfx", out float sfxOn) && sfxOn == 0);
     }
 
     [Fact]

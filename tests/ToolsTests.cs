@@ -91,10 +91,19 @@ public class ToolsTests
     }
 
     [Fact]
-    public void Drag_pans_within_the_grid_pinch_zooms_within_the_limits_and_the_size_follows_the_screen_ratio()
+    public void Drag_pans_within_the_grid_of_each_level_pinch_zooms_within_the_limits_and_the_size_follows_the_screen_ratio()
     {
         var cam = Camera.main;
         var camT = cam.GetComponent<CameraT>();
+        var bounds = (camT.min, camT.max);
+        foreach (var load in new Action[] { () => GameManager.gamePlay.LoadLevel(GameScene.Level("Level_03.xml"), null), GameManager.level.LoadLevel })
+        {
+            GameManager.gamePlay.resetCash = true;
+            load();
+        }
+        GameManager.rate.Hide();
+        Assert.Equal(bounds, (camT.min, camT.max));
+        Assert.Equal((bounds.min + bounds.max) / 2, (Vector2)cam.transform.position);
         Assert.Equal(5f, cam.orthographicSize);
         var start = cam.transform.position;
         var corner = GameManager.gamePlay.activePlace[0].transform.position;

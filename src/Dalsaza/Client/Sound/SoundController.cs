@@ -105,7 +105,6 @@ namespace Dalsaza.Client.Sound
             {
                 audioSource = audioSourceEmpety;
                 audioSource.playOnAwake = false;
-                // The source is renamed after the sound so Stop can find it by name.
                 audioSource.name = category.sounds[_index].name;
                 audioSource.volume = category.sounds[_index].volume;
                 // -1 is the sentinel for using the sound's configured pitch.
@@ -121,8 +120,8 @@ namespace Dalsaza.Client.Sound
             {
                 for (int i = 0; i < length; i++)
                 {
-                    // Matches by name, so every source playing a sound with this name stops.
-                    if (audioSources[i].name == category.sounds[_index].name)
+                    // Matches by clip: all sources of a category share one object and so one name.
+                    if (System.Array.IndexOf(category.sounds[_index].clips, audioSources[i].clip) >= 0)
                     {
                         audioSources[i].Stop();
                     }
@@ -243,7 +242,7 @@ namespace Dalsaza.Client.Sound
 
         public void MuteCategoryMixer(SpecialData.Sound.Category _category)
         {
-            SetVolumeCategoryMixer(_category, 0);
+            SetVolumeCategoryMixer(_category, -80);
         }
 
         public void UnMuteCategoryMixer(SpecialData.Sound.Category _category)

@@ -90,8 +90,8 @@ namespace Dalsaza.system.Achievement
         {
             now++;
             // Recomputed on each call against the current level's target. With target 10 and now
-            // 9, one Use makes it true.
-            readyReward = now >= nowLevel.value;
+            // 9, one Use makes it true. A finished achievement has no reward ready.
+            readyReward = !finish && now >= nowLevel.value;
             if (shower != null)
                 shower.UpdateData();
             return readyReward;
@@ -100,7 +100,7 @@ namespace Dalsaza.system.Achievement
         public bool Use(ObscuredInt _value)
         {
             now += _value;
-            readyReward = now >= nowLevel.value;
+            readyReward = !finish && now >= nowLevel.value;
             if (shower != null)
                 shower.UpdateData();
             return readyReward;
