@@ -37,8 +37,6 @@ namespace BreakInfinity
             Normalise();
         }
 
-        public static BigDouble Zero { get { return new BigDouble(); } }
-
         private bool FitsDouble { get { return exponent > -DoubleSafe && exponent < DoubleSafe; } }
 
         private static double Pow10(long e)

@@ -11,13 +11,11 @@ namespace MyketPlugin
     {
         public string ProductId { get; }
         public string OrderId { get; }
-        public string PurchaseToken { get; }
 
-        public MyketPurchase(string productId, string orderId, string purchaseToken)
+        public MyketPurchase(string productId, string orderId)
         {
             ProductId = productId;
             OrderId = orderId;
-            PurchaseToken = purchaseToken;
         }
 
         public override string ToString() => "MyketPurchase " + ProductId + " order " + OrderId;
@@ -85,7 +83,7 @@ namespace MyketPlugin
                 return;
             }
             orders++;
-            var purchase = new MyketPurchase(productId, "order-" + orders, Guid.NewGuid().ToString("N"));
+            var purchase = new MyketPurchase(productId, "order-" + orders);
             owned[productId] = purchase;
             Debug.Log("Myket: purchase of " + productId + " paid, " + purchase.OrderId);
             IABEventManager.RaisePurchaseSucceeded(purchase);

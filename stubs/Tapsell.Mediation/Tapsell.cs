@@ -145,29 +145,23 @@ namespace Tapsell.Mediation.Show.Banner
 
 namespace Tapsell.Mediation.Show.Native
 {
-    /// <summary>The scene objects a native ad is drawn into, kept as given.</summary>
+    /// <summary>The scene objects a native ad is drawn into; only the title is kept, for the log.</summary>
     public sealed class NativeAdView
     {
-        public GameObject AdvertiserText { get; private set; }
-        public GameObject BannerImage { get; private set; }
-        public GameObject DescriptionText { get; private set; }
-        public GameObject IconImage { get; private set; }
         public GameObject TitleText { get; private set; }
-        public GameObject AdChoicesImage { get; private set; }
-        public GameObject CtaButton { get; private set; }
 
         public override string ToString() => "native view (title " + (TitleText != null ? TitleText.name : "none") + ")";
 
         public sealed class Builder
         {
             readonly NativeAdView view = new NativeAdView();
-            public Builder WithAdvertiserText(GameObject value) { view.AdvertiserText = value; return this; }
-            public Builder WithBannerImage(GameObject value) { view.BannerImage = value; return this; }
-            public Builder WithDescriptionText(GameObject value) { view.DescriptionText = value; return this; }
-            public Builder WithIconImage(GameObject value) { view.IconImage = value; return this; }
+            public Builder WithAdvertiserText(GameObject value) { return this; }
+            public Builder WithBannerImage(GameObject value) { return this; }
+            public Builder WithDescriptionText(GameObject value) { return this; }
+            public Builder WithIconImage(GameObject value) { return this; }
             public Builder WithTitleText(GameObject value) { view.TitleText = value; return this; }
-            public Builder WithAdChoicesImage(GameObject value) { view.AdChoicesImage = value; return this; }
-            public Builder WithCtaButton(GameObject value) { view.CtaButton = value; return this; }
+            public Builder WithAdChoicesImage(GameObject value) { return this; }
+            public Builder WithCtaButton(GameObject value) { return this; }
             public NativeAdView Build() => view;
         }
     }

@@ -70,11 +70,9 @@ namespace UnityEngine
                 RequireClass(obj.className);
                 throw new AndroidJavaException("java.lang.NoSuchMethodError: no public constructor of " + obj.className);
             }
-            // Intent(), Intent(String action), Intent(String action, Uri data)
-            if (args.Length > 2 || (args.Length >= 1 && !(args[0] is string)) || (args.Length == 2 && !IsUri(args[1])))
+            // Intent()
+            if (args.Length != 0)
                 throw new AndroidJavaException("java.lang.NoSuchMethodError: no matching constructor of " + Intent);
-            if (args.Length >= 1) obj.fields["action"] = args[0];
-            if (args.Length == 2) obj.fields["data"] = args[1];
         }
 
         internal static object GetStatic(string className, string field)
@@ -83,7 +81,6 @@ namespace UnityEngine
             if (className == UnityPlayer && field == "currentActivity")
                 return currentActivity ??= new AndroidJavaObject(AndroidJavaObject.DeviceMade.Mark, Activity);
             if (className == Intent && field == "ACTION_VIEW") return ActionView;
-            if (className == Intent && field == "ACTION_MAIN") return ActionMain;
             throw new AndroidJavaException("java.lang.NoSuchFieldError: no static field " + field + " in " + className);
         }
 
@@ -105,7 +102,6 @@ namespace UnityEngine
             {
                 case Activity:
                     if (method == "getPackageManager" && args.Length == 0) return Make(PackageManager);
-                    if (method == "getPackageName" && args.Length == 0) return Application.identifier;
                     if (method == "startActivity" && args.Length == 1 && args[0] is AndroidJavaObject intent && intent.className == Intent)
                     {
                         StartActivity(intent);
@@ -155,14 +151,6 @@ namespace UnityEngine
                         self.fields["data"] = args[0];
                         return self;
                     }
-                    if (method == "setPackage" && args.Length == 1 && (args[0] == null || args[0] is string))
-                    {
-                        self.fields["package"] = args[0];
-                        return self;
-                    }
-                    break;
-                case Uri:
-                    if (method == "toString" && args.Length == 0) return self.fields["uriString"];
                     break;
             }
             throw NoMethod(self.className, method, args);

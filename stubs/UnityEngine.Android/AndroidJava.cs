@@ -9,8 +9,6 @@ namespace UnityEngine
     public sealed class AndroidJavaException : Exception
     {
         public AndroidJavaException(string message) : base(message) { }
-        public AndroidJavaException(string message, string javaStackTrace) : base(message) { this.javaStackTrace = javaStackTrace; }
-        public string javaStackTrace { get; }
     }
 
     /// <summary>A Java object: its class name and the fields the stand-in device keeps for it.</summary>
@@ -20,7 +18,7 @@ namespace UnityEngine
         internal readonly Dictionary<string, object> fields = new Dictionary<string, object>();
         internal List<AndroidJavaObject> items; // a java.util.List's elements
 
-        /// <summary>new AndroidJavaObject("android.content.Intent"[, action[, uri]]).</summary>
+        /// <summary>new AndroidJavaObject("android.content.Intent").</summary>
         public AndroidJavaObject(string className, params object[] args)
         {
             this.className = className;

@@ -9,7 +9,6 @@ namespace UnityEngine
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private float m_Pitch = 1f;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_Mute;
         [SerializeField] private bool m_PlayOnAwake = true;
         [SerializeField] private AudioMixerGroup m_OutputAudioMixerGroup;
 
@@ -26,7 +25,6 @@ namespace UnityEngine
         public float pitch { get => m_Pitch; set => m_Pitch = value < -3f ? -3f : value > 3f ? 3f : value; }
 
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public bool mute { get => m_Mute; set => m_Mute = value; }
         public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
         public AudioMixerGroup outputAudioMixerGroup { get => m_OutputAudioMixerGroup; set => m_OutputAudioMixerGroup = value; }
 

@@ -5,21 +5,14 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     /// <summary>
-    /// What every event offers the host: the listeners the scene wired ("persistent") can be
-    /// listed. Persistent listeners are kept in a serialized list, so Instantiate copies them;
-    /// listeners added in code live in a non-serialized list and are not copied.
+    /// What every event shares. Persistent listeners (wired by the scene) are kept in a serialized
+    /// list, so Instantiate copies them; listeners added in code live in a non-serialized list and
+    /// are not copied.
     /// </summary>
     [Serializable]
     public abstract class UnityEventBase
     {
-        public abstract int GetPersistentEventCount();
         public abstract void RemoveAllListeners();
-
-        /// <summary>The listener's target when it is an engine Object (null otherwise or out of range).</summary>
-        public abstract UnityEngine.Object GetPersistentTarget(int index);
-
-        /// <summary>The listener's method name ("" out of range).</summary>
-        public abstract string GetPersistentMethodName(int index);
 
         /// <summary>
         /// A call is skipped when its target is an engine Object that has been destroyed;
@@ -32,18 +25,6 @@ namespace UnityEngine.Events
             if (target is UnityEngine.Object unityObject)
                 return unityObject != null;
             return true;
-        }
-
-        protected static UnityEngine.Object TargetAt<TDelegate>(List<TDelegate> list, int index) where TDelegate : Delegate
-        {
-            if (list == null || index < 0 || index >= list.Count || list[index] == null) return null;
-            return list[index].Target as UnityEngine.Object;
-        }
-
-        protected static string MethodNameAt<TDelegate>(List<TDelegate> list, int index) where TDelegate : Delegate
-        {
-            if (list == null || index < 0 || index >= list.Count || list[index] == null) return "";
-            return list[index].Method.Name;
         }
     }
 
@@ -63,12 +44,6 @@ namespace UnityEngine.Events
             Runtime.Add(call);
         }
 
-        /// <summary>Removes every runtime listener equal to the call (same target and method).</summary>
-        public void RemoveListener(UnityAction call)
-        {
-            Runtime.RemoveAll(c => Equals(c, call));
-        }
-
         public override void RemoveAllListeners()
         {
             Runtime.Clear();
@@ -80,10 +55,6 @@ namespace UnityEngine.Events
             if (call == null) throw new ArgumentNullException(nameof(call));
             Persistent.Add(call);
         }
-
-        public override int GetPersistentEventCount() => Persistent.Count;
-        public override UnityEngine.Object GetPersistentTarget(int index) => TargetAt(Persistent, index);
-        public override string GetPersistentMethodName(int index) => MethodNameAt(Persistent, index);
 
         /// <summary>
         /// Calls the persistent listeners, then the runtime ones, as they stood when Invoke began.
@@ -116,12 +87,6 @@ namespace UnityEngine.Events
             Runtime.Add(call);
         }
 
-        /// <summary>Removes every runtime listener equal to the call (same target and method).</summary>
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            Runtime.RemoveAll(c => Equals(c, call));
-        }
-
         public override void RemoveAllListeners()
         {
             Runtime.Clear();
@@ -133,10 +98,6 @@ namespace UnityEngine.Events
             if (call == null) throw new ArgumentNullException(nameof(call));
             Persistent.Add(call);
         }
-
-        public override int GetPersistentEventCount() => Persistent.Count;
-        public override UnityEngine.Object GetPersistentTarget(int index) => TargetAt(Persistent, index);
-        public override string GetPersistentMethodName(int index) => MethodNameAt(Persistent, index);
 
         /// <summary>
         /// Calls the persistent listeners, then the runtime ones, as they stood when Invoke began.

@@ -7,7 +7,6 @@ namespace UnityEngine.Networking
     {
         protected byte[] body;
         public byte[] data => body;
-        public string contentType { get; set; }
         public virtual void Dispose() { }
     }
 
@@ -19,13 +18,11 @@ namespace UnityEngine.Networking
     public class DownloadHandler : IDisposable
     {
         byte[] received;
-        public bool isDone { get; private set; }
         public byte[] data => received;
         public string text => received == null ? "" : System.Text.Encoding.UTF8.GetString(received);
         internal void Receive(byte[] bytes)
         {
             received = bytes;
-            isDone = true;
         }
         public virtual void Dispose() { }
     }

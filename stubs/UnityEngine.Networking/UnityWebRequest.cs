@@ -15,8 +15,6 @@ namespace UnityEngine.Networking
 
         public string url { get; set; }
         public string method { get; set; }
-        /// <summary>Seconds; 0 means the stand-in's own short limit.</summary>
-        public int timeout { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
@@ -66,7 +64,7 @@ namespace UnityEngine.Networking
         {
             if (disposed) throw new ObjectDisposedException(nameof(UnityWebRequest));
             if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; create a new one");
-            operation = new UnityWebRequestAsyncOperation(this);
+            operation = new UnityWebRequestAsyncOperation();
             Perform();
             isDone = true;
             operation.Finish();
@@ -87,8 +85,6 @@ namespace UnityEngine.Networking
             if (uploadHandler != null)
             {
                 message.Content = new ByteArrayContent(uploadHandler.data ?? Array.Empty<byte>());
-                if (!string.IsNullOrEmpty(uploadHandler.contentType))
-                    message.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
             }
             foreach (var h in headers)
             {
@@ -98,7 +94,7 @@ namespace UnityEngine.Networking
                 message.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
             }
 
-            int seconds = timeout > 0 ? Math.Min(timeout, WebTarget.DefaultTimeoutSeconds) : WebTarget.DefaultTimeoutSeconds;
+            int seconds = WebTarget.DefaultTimeoutSeconds;
             byte[] body;
             try
             {
@@ -158,8 +154,7 @@ namespace UnityEngine.Networking
     /// <summary>The operation a coroutine yields on; done once the request has its answer.</summary>
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; }
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
+        internal UnityWebRequestAsyncOperation() { }
         internal void Finish() => Complete();
     }
 

@@ -11,17 +11,12 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             request = UnityWebRequest.Get(url);
             request.SendWebRequest();
         }
 
-        public string url { get; }
-        public bool isDone => true;
         public override bool keepWaiting => false;
-        public string error => request.result == UnityWebRequest.Result.Success ? null : request.error;
         public byte[] bytes => request.downloadHandler.data ?? Array.Empty<byte>();
-        public string text => request.downloadHandler.text;
 
         /// <summary>A new texture of the downloaded image each time it is read.</summary>
         public Texture2D texture

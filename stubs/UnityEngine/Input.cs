@@ -1,8 +1,8 @@
 // Stand-in for the engine's UnityEngine.Input, Touch, TouchPhase and KeyCode (not the engine's code): only what the
-// game's scripts read. The host sets the mouse, touches, keys and axes through the Set* methods; after each frame
-// the core calls NextFrame, which ends that frame's presses and releases as the engine does.
+// game's scripts read. The host sets the mouse and touches through the Set* methods (no key is ever pressed and
+// every axis reads 0); after each frame the core calls NextFrame, which ends that frame's presses and releases as
+// the engine does.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -32,10 +32,6 @@ namespace UnityEngine
     {
         const int Buttons = 3;
         static readonly bool[] held = new bool[Buttons], down = new bool[Buttons], up = new bool[Buttons];
-        static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        // Axes that measure a movement in one frame; the others keep their value until set again.
-        static readonly string[] frameAxes = { "Mouse ScrollWheel", "Mouse X", "Mouse Y" };
         static Touch[] current = new Touch[0];
 
         public static Vector3 mousePosition { get; private set; }
@@ -56,9 +52,9 @@ namespace UnityEngine
             return current[index];
         }
 
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
+        public static float GetAxis(string axisName) => 0f;
 
-        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => false;
 
         // ---- Set by the host.
 
@@ -86,21 +82,11 @@ namespace UnityEngine
             }
         }
 
-        public static void SetKey(KeyCode key, bool pressed)
-        {
-            if (pressed && keysHeld.Add(key)) keysDown.Add(key);
-            if (!pressed) keysHeld.Remove(key);
-        }
-
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
-
         /// <summary>Called by the core after every frame.</summary>
         internal static void NextFrame()
         {
             Array.Clear(down, 0, Buttons);
             Array.Clear(up, 0, Buttons);
-            keysDown.Clear();
-            foreach (var a in frameAxes) axes.Remove(a);
             current = current.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
                 .Select(t => new Touch(t.fingerId, t.position, TouchPhase.Stationary)).ToArray();
         }

@@ -98,8 +98,6 @@ namespace UnityEngine
             if (worldPositionStays) { position = world; eulerAngles = worldEuler; }
             EngineHost.ActivationChanged(gameObject, before);
         }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) => position += translation;
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
