@@ -53,6 +53,8 @@ public class AdsBanner : MonoBehaviour
         Tapsell.Mediation.Tapsell.RequestNativeAd(ZoneID, (adId =>
                                             {
                                                 Debug.Log("onNativeAd Request Success");
+                                                // The ad shown before is destroyed, as its id is replaced.
+                                                Tapsell.Mediation.Tapsell.DestroyNativeAd(_adId);
                                                 _adId = adId;
                                                 ShowBannerNative(adId);
                                             }),

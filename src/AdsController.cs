@@ -52,8 +52,8 @@ public class AdsController : Singleton<AdsController>
         }
         else
         {
-            // adsUnit is overwritten on every call, so if two requests overlap the reward callback
-            // credits whichever unit asked last.
+            // The reward callback credits the unit of this request, even if another unit has asked
+            // since.
             Tapsell.Mediation.Tapsell.RequestRewardedAd(_adsUnit.tapsellUnitId, (adId) =>
             {
                 // show rewarded ad here(ad has been loaded successfully)
@@ -68,7 +68,7 @@ public class AdsController : Singleton<AdsController>
                     Debug.Log("onRewardedAd rewarded");
                     // Reward is granted only from the rewarded callback; closing early or a failed
                     // show grants nothing.
-                    adsUnit.Success();
+                    _adsUnit.Success();
                     GameAnalytics.NewAdEvent(GAAdAction.RewardReceived, GAAdType.RewardedVideo, "Adivery", _adsUnit.tapsellUnitId);
                 });
                 GameAnalytics.NewAdEvent(GAAdAction.Show, GAAdType.RewardedVideo, "Tapsell", _adsUnit.tapsellUnitId);

@@ -57,12 +57,12 @@ public class AdsUnit : MonoBehaviour
 
     private void Awake()
     {
-        Shower_txt.text = "???";
+        if (Shower_txt != null)
+            Shower_txt.text = "???";
         if (saveDay)
         {
-            // Only the day of the month is stored, so a gap of exactly one month with the same day
-            // number keeps the old count instead of resetting it.
-            if (PlayerPrefs.GetInt("Day"+ name,-1) != System.DateTime.Now.Day)
+            // The day is stored as a day count, so any later day resets the count.
+            if (PlayerPrefs.GetInt("Day"+ name,-1) != (System.DateTime.Today - System.DateTime.MinValue).Days)
             {
                 CountShow = 0;
             }
@@ -129,7 +129,7 @@ public class AdsUnit : MonoBehaviour
         succesAction.Invoke();
         if (saveDay)
         {
-            PlayerPrefs.SetInt("Day" + name, System.DateTime.Now.Day);
+            PlayerPrefs.SetInt("Day" + name, (System.DateTime.Today - System.DateTime.MinValue).Days);
         }
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Video:" + name);
     }

@@ -90,6 +90,7 @@ public class GiftDalsazaInstallApp : MonoBehaviour
                 ShowBtn();
             }
         }
+        request.Dispose();
     }
 
     /// <summary>

@@ -114,6 +114,8 @@ public class EnergySystem : MonoBehaviour
                 }
                 timeCash = timeFillHeart;
             }
+            // The time away is credited once: a later Init counts only from here.
+            Save();
         }
 
         UpdateShower();

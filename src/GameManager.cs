@@ -134,10 +134,10 @@ public class GameManager : StateBase
 
     public static IEnumerator resetGame()
     {
-        // Stops play first, then reloads scene zero after two scaled seconds, which never elapse
+        // Stops play first, then reloads scene zero after two real seconds, which also elapse
         // while timeScale is 0.
         GamePlay.isplaying = false;
-        yield return new WaitForSeconds(2);
+        yield return new WaitForSecondsRealtime(2);
         Application.LoadLevel(0);
     }
 

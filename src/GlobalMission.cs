@@ -36,19 +36,19 @@ public class GlobalMission : StateBase
     {
         base.OnEnable();
         Init();
-        // Items queued earlier are dropped on each enable. Save is added to saveAction on every
-        // enable.
+        // Items queued earlier are dropped on each enable. Save is added to saveAction once.
         items = new List<Sprite>();
         FindMission();
 
         GameManager.globalMission = this;
+        GameManager.saveAction -= Save;
         GameManager.saveAction += Save;
     }
 
     private void LateUpdate()
     {
         // The bar animates from cashXp to targetXp over timeFillXp. The 1.1 bound lets the fill
-        // reach its end, since Lerp clamps t to 1. The timer advances by fixedDeltaTime per frame.
+        // reach its end, since Lerp clamps t to 1. The timer advances by the unscaled frame delta.
         if (timerXp / timeFillXp <= 1.1f)
         {
             nowXp = Mathf.Lerp(cashXp, targetXp, timerXp / timeFillXp);
@@ -63,7 +63,7 @@ public class GlobalMission : StateBase
                 LevelUp();
             }
             shower.SetProgessBar(nowXp, nowMission.countItem);
-            timerXp += Time.fixedDeltaTime;
+            timerXp += Time.unscaledDeltaTime;
         }
     }
 

@@ -133,7 +133,7 @@ public class ItemInstallDalsaza : MonoBehaviour, ObjectPoolInterface
 
     public void InitPath()
     {
-        SavePathPhoto = Application.persistentDataPath;
+        SavePathPhoto = Application.persistentDataPath + "/";
     }
 
     public void DownloadSprite(string _url, RawImage _img, System.Action _endCall)
@@ -164,14 +164,22 @@ public class ItemInstallDalsaza : MonoBehaviour, ObjectPoolInterface
         {
             WWW www = new WWW(_url);
             yield return www;
-            _img.texture = www.texture;
-            File.WriteAllBytes(SavePathPhoto + name, www.texture.EncodeToPNG());
+            // A failed download is not cached and does not count as loaded, so the next Show
+            // fetches the icon again.
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                www.Dispose();
+                yield break;
+            }
+            Texture2D texture = www.texture;
+            _img.texture = texture;
+            File.WriteAllBytes(SavePathPhoto + name, texture.EncodeToPNG());
 
             // Width and height are stored under the URL so the cached file gets a texture of the
             // same size; LoadImage resizes it to the file in any case.
             PlayerPrefs.SetInt(_url, 1);
-            PlayerPrefs.SetInt(_url + "w", www.texture.width);
-            PlayerPrefs.SetInt(_url + "h", www.texture.height);
+            PlayerPrefs.SetInt(_url + "w", texture.width);
+            PlayerPrefs.SetInt(_url + "h", texture.height);
 
             if (_endCall != null)
                 _endCall();

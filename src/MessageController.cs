@@ -17,8 +17,9 @@ public class MessageController : MonoBehaviour
         Hide();
     }
     /// <summary>
-    /// Submit listeners are rebuilt on each call. Hide is placed before the caller's action, so
-    /// that action can open a new message. Cancel is shown only when a cancel action is given.
+    /// Submit and cancel listeners are rebuilt on each call. Hide is placed before the caller's
+    /// action, so that action can open a new message. Cancel is shown only when a cancel action is
+    /// given.
     /// </summary>
     public void Show(string _message, UnityAction _submitAction, bool _allowHideSubmit = true, UnityAction _cancelAction = null)
     {
@@ -32,8 +33,8 @@ public class MessageController : MonoBehaviour
         {
             cancel_btn.gameObject.SetActive(true);
             cancel_btn.onClick.RemoveAllListeners();
-            cancel_btn.onClick.AddListener(_cancelAction);
             cancel_btn.onClick.AddListener(Hide);
+            cancel_btn.onClick.AddListener(_cancelAction);
 
         }
         else

@@ -100,6 +100,7 @@ public class PagesTests
         {
             Assert.Equal(3, Count(game.First, "Heart"));
             Assert.Matches("Lives_Timer_txt: 00:4\\d", game.First);
+            Assert.Equal(3, Count(game.Send("focus on"), "Heart"));
             string s = game.Send("wait 50");
             Assert.Equal(4, Count(s, "Heart"));
             Assert.Matches("Lives_Timer_txt: 00:5\\d", s);

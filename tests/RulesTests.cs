@@ -100,8 +100,14 @@ public class RulesTests
         }
         var first = Make();
         Assert.Equal(new BigDouble(40), first.nowCount);
-        first.AddCurrency(1260, "", "");
-        first.UseCurrency(10, "", "");
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            first.AddCurrency(1260, "", "");
+            first.UseCurrency(10, "", "");
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 
         var again = Make();
         Assert.Equal(new BigDouble(1290), again.nowCount);

@@ -42,7 +42,7 @@ public class ServerTests
         Assert.Equal(3, Regex.Matches(panel, "Gift_Install_btn").Count);
         Assert.Contains("Gift_Name_txt: رنگ‌بازی", panel);
         Assert.DoesNotContain("جدول کلمات", panel);
-        Assert.True(File.Exists(dir + "rangbazi-icon"));
+        Assert.True(File.Exists(Path.Combine(dir, "rangbazi-icon")));
 
         Assert.Contains("OpenURL: https://myket.ir/app/ir.example.rangbazi", game.Send("click Gift_Install_btn"));
         game.Send("install ir.example.rangbazi");
@@ -113,9 +113,12 @@ public class ServerCallTests
     }
 
     [Fact]
-    public void CheckCountry_answers_from_the_servers_look_up()
+    public void CheckCountry_answers_from_the_servers_look_up_on_the_singleton_that_follows_a_destroyed_one()
     {
+        UnityEngine.Object.Destroy(new GameObject("Ads_Video").AddComponent<Ads_Video>().gameObject);
+        scene.Run("wait 0.1");
         var ads = new GameObject("Ads_Video").AddComponent<Ads_Video>();
+        Assert.Same(ads, Ads_Video.Instance);
         Ads_Video.CountryData data = null;
         Printed(() => ads.StartCoroutine(ads.CheckCountry(d => data = d)));
         UnityEngine.Object.Destroy(ads.gameObject);
@@ -141,7 +144,16 @@ public class ServerCallTests
         row.game = new GiftDalsazaInstallApp.Game { Package = "ir.example.unknown" };
         s = Printed(row.Claim, 2);
         bool play = row.play_Obj.activeSelf;
+
+        // An icon or a banner image that fails to download is neither cached nor counted as loaded.
+        bool loaded = false;
+        row.gameObject.SetActive(true);
+        Printed(() => row.DownloadSprite("https://adserver.example/img/lost/icon.png", row.icon_img, () => loaded = true));
+        var banner = GameScene.crossBanner;
+        Printed(() => banner.DownloadSprite("https://adserver.example/img/lost/photo.png", banner.banner_img, () => loaded = true));
         UnityEngine.Object.Destroy(row.gameObject);
+        Assert.False(loaded);
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "lost")) || File.Exists(Application.persistentDataPath + "lost"));
         Assert.Contains("no game with package ir.example.unknown", s);
         Assert.Contains("Error!", s);
         Assert.Equal(1, PlayerPrefs.GetInt("ir.example.unknown_Claimed"));
@@ -155,5 +167,40 @@ public class ServerCallTests
         Assert.Contains("Error!", s);
         Assert.Equal("ir.example.unknown", PlayerPrefs.GetString("ClickedGame"));
         GameScene.crossBanner.CleadCashClickedGame();
+    }
+
+    [Fact]
+    public void With_the_server_down_sign_in_and_the_board_end_their_loading_and_a_reused_row_shows_its_users_name()
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        string down = "http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        string web = Environment.GetEnvironmentVariable("GAME_WEB_BASE"), token = PlayerPrefs.GetString("ldknawoin_159");
+        var board = GameScene.leaderBord;
+        var held = board.dataLeader;
+        Environment.SetEnvironmentVariable("GAME_WEB_BASE", down);
+        try
+        {
+            PlayerPrefs.SetString("ldknawoin_159", "");
+            Printed(GameScene.gameCenter.user.Init);
+            Assert.False(GameCenter.loading);
+            Assert.False(GameCenter.IsRegister);
+            Printed(board.ShowLeaderBordTest);
+            Assert.False(board.loading_Panel.activeSelf);
+            Assert.Same(held, board.dataLeader);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_WEB_BASE", web);
+            PlayerPrefs.SetString("ldknawoin_159", token);
+            board.leaderBord_Panel.SetActive(false);
+        }
+
+        var row = board.poolShower.EmptyObject;
+        row.Show(new LeaderBord.LeagueLeaderBord { user = new LeaderBord.UserLeaderBord { username = "Sara", data = "" }, score_1 = 5 }, 1);
+        row.Show(new LeaderBord.LeagueLeaderBord { user = new LeaderBord.UserLeaderBord { username = "Reza", data = "{\"avatar\": 2}" }, score_1 = 3 }, 2);
+        row.Hide();
+        Assert.Equal("Reza", row.name_txt.text);
     }
 }

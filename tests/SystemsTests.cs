@@ -137,7 +137,7 @@ public class SystemsTests
         }
         using (var game = new GameSession(dir))
         {
-            string s = game.Send("wait 1");
+            string s = game.Send("wait 1.5");
             Assert.Contains("GlobalMission_Count_txt: 1/3", s);
             for (int level = 0; level < 2; level++)
             {
@@ -249,6 +249,9 @@ public class SystemsSceneTests
         Assert.Equal((false, true), (sfx.isPlaying, lose.isPlaying));
         sound.Stop((int)Sound.Sfx.Lose);
         Assert.False(lose.isPlaying);
+        for (int i = 0; i <= sound.Data.maxPlay; i++) sound.Play(Sound.Sfx.Star);
+        Assert.All(sound.players[1].audioSources, x => Assert.True(x.isPlaying));
+        sound.Stop((int)Sound.Sfx.Star);
         GameScene.convertor.convert_Btn.GetComponent<SoundEvent>().PlaySound();
         Assert.Equal("Sfx_Coin_Gain", sound.players[1].audioSource.clip.name);
 
@@ -269,6 +272,17 @@ public class SystemsSceneTests
         Assert.True(GameScene.mixer.GetFloat("Sfx", out float sfxMuted) && sfxMuted == -80);
         sound.UnMuteCategoryMixer(Sound.Category.Sfx);
         Assert.True(GameScene.mixer.GetFloat("Sfx", out float sfxOn) && sfxOn == 0);
+    }
+
+    [Fact]
+    public void A_flying_reward_without_a_reward_shower_is_credited_at_once()
+    {
+        var currencies = Dalsaza.system.Currency.CurrencyManager.Instance;
+        var before = currencies.GetCurrency((int)NameCurrency.P1_ShowPlace).nowCount;
+        currencies.RemoveShower();
+        try { currencies.AddCurrency(GameScene.Need(NameCurrency.P1_ShowPlace, 2), Vector3.zero, "", ""); }
+        finally { currencies.Setshower(GameManager.rewardShower); }
+        Assert.Equal(before + 2, currencies.GetCurrency((int)NameCurrency.P1_ShowPlace).nowCount);
     }
 
     [Fact]

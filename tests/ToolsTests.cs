@@ -66,6 +66,20 @@ public class ToolsTests
     }
 
     [Fact]
+    public void A_video_unit_without_a_shower_text_still_starts_its_count_and_button()
+    {
+        var g = new GameObject("VideoUnit");
+        g.SetActive(false);
+        var unit = g.AddComponent<AdsUnit>();
+        unit.button = GameScene.Btn("VideoUnit_btn", g);
+        unit.count_txt = GameScene.Txt("VideoUnit_Count_txt", g);
+        unit.autoInit = true;
+        g.SetActive(true);
+        UnityEngine.Object.Destroy(g);
+        Assert.Equal("2/2", unit.count_txt.text);
+    }
+
+    [Fact]
     public void Effects_come_from_the_pool_show_at_the_point_and_hide_after_their_time_the_pool_grows_and_reuses()
     {
         var pool = GameScene.effectManager.items[(int)Particle.FillBottle].pool;
@@ -138,13 +152,24 @@ public class ToolsTests
     [Fact]
     public void DelayCall_runs_after_its_delay_and_the_HUD_shows_timer_reward_and_joystick()
     {
-        bool done = false;
+        bool done = false, removed = false;
         Time.timeScale = 1;
+        System.Action target = () => removed = true;
+        GameManager.DelayCall(0.5f, target);
+        GameManager.DelayCall(0.2f, () => Dalsaza.Tool.Event.EventManager.instance.RemoveDelayEvent(target));
         GameManager.DelayCall(0.5f, () => done = true);
         EngineHost.Run(0.45f);
         Assert.False(done);
         EngineHost.Run(0.1f);
         Assert.True(done);
+        Assert.False(removed);
+
+        // The reset reloads the scene after two real seconds, also while time is stopped.
+        Time.timeScale = 0;
+        string reset = Printed(() => { GameManager.RESETGame(); EngineHost.Run(2.1f); });
+        Time.timeScale = 1;
+        typeof(GamePlay).GetField("isplaying", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
+        Assert.Contains("LoadLevel: 0", reset);
 
         var hud = GameScene.hud;
         void Call(string method, params object[] args) =>
@@ -181,6 +206,9 @@ public class ToolsTests
         timer.SetInformation(60);
         PlayerPrefs.SetString("OldTimeAwayTimer", JsonConvert.SerializeObject(DateTime.Now.AddSeconds(-150)));
         int periods = 0;
+        timer.Init(n => periods += n);
+        Assert.Equal(2, periods);
+        Assert.InRange((float)timer.timeRemind, 29f, 30f);
         timer.Init(n => periods += n);
         Assert.Equal(2, periods);
         Assert.InRange((float)timer.timeRemind, 29f, 30f);

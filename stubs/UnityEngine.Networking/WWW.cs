@@ -16,6 +16,7 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => false;
+        public string error => request.error;
         public byte[] bytes => request.downloadHandler.data ?? Array.Empty<byte>();
 
         /// <summary>A new texture of the downloaded image each time it is read.</summary>

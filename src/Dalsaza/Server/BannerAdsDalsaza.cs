@@ -367,7 +367,7 @@ namespace Dalsaza.Server
         #endregion
         public void InitPath()
         {
-            SavePathPhoto = Application.persistentDataPath;
+            SavePathPhoto = Application.persistentDataPath + "/";
         }
         /// <summary>
         /// Without network, neither the download nor _endCall runs.
@@ -398,20 +398,26 @@ namespace Dalsaza.Server
 
             print("----> " + name);
 
-            // The file path is persistentDataPath joined directly to name, with no separator
-            // added.
+            // The file path is the name inside persistentDataPath.
             if (!System.IO.File.Exists(SavePathPhoto + name))
             {
                 WWW www = new WWW(_url);
 
                 yield return www;
-                _img.texture = www.texture;
-                System.IO.File.WriteAllBytes(SavePathPhoto + name, www.texture.EncodeToPNG());
+                // A failed download is neither shown nor cached, so the next show fetches it again.
+                if (!string.IsNullOrEmpty(www.error))
+                {
+                    www.Dispose();
+                    yield break;
+                }
+                Texture2D texture = www.texture;
+                _img.texture = texture;
+                System.IO.File.WriteAllBytes(SavePathPhoto + name, texture.EncodeToPNG());
                 PlayerPrefs.SetInt(_url, 1);
                 // Size is stored per URL so a cached image can be rebuilt without downloading it
                 // again.
-                PlayerPrefs.SetInt(_url + "w", www.texture.width);
-                PlayerPrefs.SetInt(_url + "h", www.texture.height);
+                PlayerPrefs.SetInt(_url + "w", texture.width);
+                PlayerPrefs.SetInt(_url + "h", texture.height);
                 if (_endCall != null)
                 {
                     _endCall();

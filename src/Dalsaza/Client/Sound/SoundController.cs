@@ -98,11 +98,12 @@ namespace Dalsaza.Client.Sound
             }
 
             /// <summary>
-            /// Takes the first free source; with none free, the null returned above is
-            /// dereferenced.
+            /// Takes the first free source; with none free, the sound is skipped.
             /// </summary>
             public void Play(int _index, float _pitch = -1)
             {
+                if (audioSourceEmpety == null)
+                    return;
                 audioSource = audioSourceEmpety;
                 audioSource.playOnAwake = false;
                 audioSource.name = category.sounds[_index].name;
@@ -163,15 +164,15 @@ namespace Dalsaza.Client.Sound
         {
             if (Input.GetKeyDown(KeyCode.A))
             {
-                SetVolumeMaster(-80);
+                SetVolumeMaster(0);
             }
             else if (Input.GetKeyDown(KeyCode.S))
             {
-                SetVolumeMaster(0);
+                SetVolumeMaster(1);
             }
             else if (Input.GetKeyDown(KeyCode.D))
             {
-                SetVolumeMaster(20);
+                SetVolumeMaster(1.25f);
             }
         }
         public void Init()

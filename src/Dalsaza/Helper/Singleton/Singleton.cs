@@ -15,8 +15,8 @@ namespace Dalsaza.Helper.Singleton
         {
             get
             {
-                // The scene is searched only once. After the instance is destroyed, Init stays
-                // true and Instance returns null without searching again.
+                // The scene is searched once per instance. Destroying the instance clears Init, so
+                // the next access or the next instance's Awake finds its successor.
                 if (!Init)
                 {
                     instance = FindFirstObjectByType<T>();
@@ -60,6 +60,7 @@ namespace Dalsaza.Helper.Singleton
             if (instance == this)
             {
                 instance = null;
+                Init = false;
             }
         }
     }

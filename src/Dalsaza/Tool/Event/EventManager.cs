@@ -53,9 +53,13 @@ namespace Dalsaza.Tool.Event
             {
                 if (delayEvents[i].Calculate())
                 {
-                    delayEvents[i].action();
+                    // Taken out before it runs, so an action that removes queued events cannot
+                    // shift another one into its place; i is kept inside the shortened list.
+                    System.Action action = delayEvents[i].action;
                     delayEvents.RemoveAt(i);
                     countEvent--;
+                    action();
+                    i = System.Math.Min(i, countEvent);
                 }
             }
         }

@@ -76,18 +76,20 @@ namespace Dalsaza.Tool.ObjectPool
             }
         }
         /// <summary>
-        /// Only the pooled components are passed to Destroy; their GameObjects are not.
+        /// Destroys the pooled GameObjects and forgets the extras; Init builds the fixed items again.
         /// </summary>
         internal void DestoryAll()
         {
             for (i = 0; i < lengthItems; i++)
             {
-                Object.Destroy(Items[i]);
+                Object.Destroy(Items[i].gameObject);
             }
             for (i = 0; i < lengthExtraItem; i++)
             {
-                Object.Destroy(extraItem[i]);
+                Object.Destroy(extraItem[i].gameObject);
             }
+            extraItem.Clear();
+            lengthExtraItem = 0;
         }
 
         public void HideAll()

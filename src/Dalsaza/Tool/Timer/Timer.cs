@@ -98,10 +98,12 @@ namespace Dalsaza.Tool.Timer
 
 
             // Fires once with the number of whole periods passed while closed. Example: period 60
-            // and 150 seconds away gives 2, and timeRemind becomes 30.
+            // and 150 seconds away gives 2, and timeRemind becomes 30. The saved time moves to
+            // the last period boundary, so the 30 seconds already passed are kept.
             if ((int)(difference.TotalSeconds / period) > 0)
             {
                 RunFunction((int)(difference.TotalSeconds / period));
+                PlayerPrefs.SetString("OldTime" + name, JsonConvert.SerializeObject(_now.AddSeconds(-((int)difference.TotalSeconds % period))));
             }
             timeRemind = period - (int)difference.TotalSeconds % period;
             active = true;
@@ -117,6 +119,7 @@ namespace Dalsaza.Tool.Timer
             if ((int)(difference.TotalSeconds / period) > 0)
             {
                 RunFunction((int)(difference.TotalSeconds / period));
+                PlayerPrefs.SetString("OldTime" + name, JsonConvert.SerializeObject(_now.AddSeconds(-((int)difference.TotalSeconds % period))));
             }
             timeRemind = period - (int)difference.TotalSeconds % period;
         }

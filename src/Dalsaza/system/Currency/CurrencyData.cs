@@ -71,9 +71,9 @@ namespace Dalsaza.system.Currency
                 }
                 else
                 {
-                    // Parsing uses the current culture, the same as ToString in Save, so a save is
-                    // read back under the same culture settings.
-                    double bas = double.Parse(PlayerPrefs.GetString("currencyMantissa_" + name));
+                    // Parsing uses the invariant culture, the same as ToString in Save, so a save is
+                    // read back whatever the device's language or region.
+                    double bas = double.Parse(PlayerPrefs.GetString("currencyMantissa_" + name), System.Globalization.CultureInfo.InvariantCulture);
                     long power = long.Parse(PlayerPrefs.GetString("currencyExponen_" + name));
                     nowCount = new BreakInfinity.BigDouble(bas, power);
                 }
@@ -81,7 +81,7 @@ namespace Dalsaza.system.Currency
 
             public void Save()
             {
-                PlayerPrefs.SetString("currencyMantissa_" + name, nowCount.Mantissa.ToString());
+                PlayerPrefs.SetString("currencyMantissa_" + name, nowCount.Mantissa.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 PlayerPrefs.SetString("currencyExponen_" + name, nowCount.Exponent.ToString());
             }
 

@@ -336,8 +336,8 @@ namespace Dalsaza.system.Currency
         {
             if (!setShower)
             {
-                // Fallback target: below the bottom centre of the screen.
-                shower.Show(_value, _category, _item, _startPos, Camera.main.ViewportToScreenPoint(new Vector3(0.5f, -1f, 0f)), 4);
+                // With no shower to fly the icons, the amount is credited at once.
+                AddCurrency(_value, _category, _item);
                 Debug.LogError("Not set Shower");
                 return;
             }

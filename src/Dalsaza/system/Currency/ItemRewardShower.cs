@@ -50,8 +50,8 @@ namespace Dalsaza.system.Currency
             gameObject.SetActive(true);
             // The first leg overshoots backwards: with the default factor range of -0.5 to -0.05
             // the icon first moves away from the target before heading to it.
-            target1.x = _startPos.x + (target2 - target1).x * Random.Range(zarib.x, zarib.y);
-            target1.y = _startPos.y + (target2 - target1).y * Random.Range(zarib.x, zarib.y);
+            target1.x = _startPos.x + (target2 - _startPos).x * Random.Range(zarib.x, zarib.y);
+            target1.y = _startPos.y + (target2 - _startPos).y * Random.Range(zarib.x, zarib.y);
             firstTarget = true;
             timeCash = 0;
             action = null;
@@ -75,8 +75,8 @@ namespace Dalsaza.system.Currency
             category = _category;
             item = _item;
             gameObject.SetActive(true);
-            target1.x = _startPos.x + (target2 - target1).x * Random.Range(zarib.x, zarib.y);
-            target1.y = _startPos.y + (target2 - target1).y * Random.Range(zarib.x, zarib.y);
+            target1.x = _startPos.x + (target2 - _startPos).x * Random.Range(zarib.x, zarib.y);
+            target1.y = _startPos.y + (target2 - _startPos).y * Random.Range(zarib.x, zarib.y);
             firstTarget = true;
             timeCash = 0;
             action = _action;

@@ -201,8 +201,10 @@ namespace Dalsaza.system.Server
             var put = new Put();
             yield return put.Send(GameCenter.url_Main + url_SendScore, JsonConvert.SerializeObject(score), GameCenter.key);
             print(put.result);
-            var root = JsonConvert.DeserializeObject<RootLeaderBord>(put.result);
-            if (root.status == "successful")
+            // An unreachable server or an error page leaves an empty or non-JSON result: no answer.
+            RootLeaderBord root = null;
+            try { root = JsonConvert.DeserializeObject<RootLeaderBord>(put.result); } catch (JsonException) { }
+            if (root != null && root.status == "successful")
             {
                 dataLeader = root.data;
             }
@@ -225,9 +227,12 @@ namespace Dalsaza.system.Server
             loading_Panel.SetActive(true);
             var get = new Get();
             yield return get.Send(string.Format(GameCenter.url_Main + url_LeaderBord, SpecialData.GameID, countplayer, _type, leage.name), GameCenter.key);
-            var root = JsonConvert.DeserializeObject<RootLeaderBord>(get.result);
+            // An unreachable server or an error page leaves an empty or non-JSON result: nothing
+            // is shown and the loading panel closes.
+            RootLeaderBord root = null;
+            try { root = JsonConvert.DeserializeObject<RootLeaderBord>(get.result); } catch (JsonException) { }
 
-            if (root.status == "successful")
+            if (root != null && root.status == "successful")
             {
                 dataLeader = root.data;
                 ShowData();

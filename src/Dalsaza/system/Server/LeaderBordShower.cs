@@ -16,9 +16,8 @@ namespace Dalsaza.system.Server
 
         public void Show(LeaderBord.LeagueLeaderBord _user,int _rank){
             gameObject.SetActive(true);
-            if(_user.user.data == string.Empty){
-                name_txt.text = _user.user.username;
-            }
+            // Set for every user, since a pooled row still holds the previous user's name.
+            name_txt.text = _user.user.username;
             score_txt.text = _user.score_1.ToString();
             rank_txt.text =  _rank.ToString();
         }

@@ -39,9 +39,11 @@ namespace Dalsaza.system.Server
             config.game_id = SpecialData.GameID;
             Post post = new Post();
             yield return post.Send(GameCenter.url_Main + url_Guest,Newtonsoft.Json.JsonConvert.SerializeObject(config),"");
-            GameCenter.Root root = JsonConvert.DeserializeObject<GameCenter.Root> (post.result);
-            print(root.status);
-            if(root.status == "successful"){
+            // A failed, timed-out or empty answer is no sign-in: no key, and loading ends.
+            GameCenter.Root root = null;
+            try { root = JsonConvert.DeserializeObject<GameCenter.Root> (post.result); } catch (JsonException) { }
+            print(root?.status);
+            if(root != null && root.status == "successful"){
                 GameCenter.key = root.data.access_token;
             }
             GameCenter.loading = false;

@@ -263,6 +263,7 @@ namespace Dalsaza.system.Spiner
             cashTime = 0;
             // Arrow ticks fire each time the wheel passes 45 degrees beyond the last tick.
             cashDegree = -22;
+            cashDegree2 = 0;
             aniLigth.SetBool("Show", true);
         }
         void SetInformation()
