@@ -5,7 +5,7 @@ using Xunit;
 using static Dalsaza.SpecialData;
 using static PagesTests;
 
-/// <summary>Jobs 5 to 12, played through the example as a player does.</summary>
+/// <summary>Power-ups, the buy page, lives, pause, settings and the main menu, played through the example as a player does.</summary>
 public class PagesTests
 {
     public static double Count(string screen, string currency) =>
@@ -199,7 +199,7 @@ public class PagesTests
     }
 }
 
-/// <summary>Jobs 8 and 13 through the scene loaded in this process: the billing switch and calls with parameters.</summary>
+/// <summary>The shop and the extra chance through the scene loaded in this process: the billing switch and calls with parameters.</summary>
 [Collection("scene")]
 public class PagesSceneTests
 {

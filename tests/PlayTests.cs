@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 1 to 4, played through the example as a player does.</summary>
+/// <summary>Start, swaps, win and resume, played through the example as a player does.</summary>
 public class PlayTests
 {
     static int Coins(string screen) =>

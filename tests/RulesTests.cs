@@ -5,7 +5,7 @@ using RTLTMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, in the game's own code.</summary>
+/// <summary>The rules the game rests on, in its own code.</summary>
 public class RulesTests
 {
     static PlaceController Place(GamePlay.Type type, string letter)

@@ -4,7 +4,7 @@ using Dalsaza.system.Server;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 22 to 24 (game server, cross-promotion panel and banner) on the stand-in server, played through the example.</summary>
+/// <summary>The game server and the cross-promotion panel and banner on the stand-in server, played through the example.</summary>
 public class ServerTests
 {
     static int Coins(string screen) => int.Parse(Regex.Match(screen, @"balances: Coin (\d+)").Groups[1].Value);
@@ -95,7 +95,7 @@ public class ServerTests
     }
 }
 
-/// <summary>Calls after the scene has loaded: the country look-up and the error paths of jobs 22 to 24.</summary>
+/// <summary>Calls after the scene has loaded: the country look-up and the error paths of the game server, the panel and the banner.</summary>
 [Collection("scene")]
 public class ServerCallTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Dalsaza.SpecialData;
 
-/// <summary>Jobs 14 to 19 played through the example; the wheel's draw, sound and language (jobs 20, 21) below, by calls.</summary>
+/// <summary>Rate prompt, wheel, achievements, mission, tutorial and currency displays played through the example; the wheel's draw, sound and language below, by calls.</summary>
 public class SystemsTests
 {
     static int Balance(string screen, string currency = "Coin") =>

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Dalsaza.SpecialData;
 
-/// <summary>Jobs 25 to 28: ad mediation, effects, camera and the tools the jobs rest on.</summary>
+/// <summary>Ad mediation, effects, camera and the tools the game rests on.</summary>
 [Collection("scene")]
 public class ToolsTests
 {
