@@ -99,7 +99,7 @@ public class EnergySystem : MonoBehaviour
             TimeSpan span = DateTime.Now - time;
             // Whole refill steps while away, e.g. 65s at 20s per life gives 3, clamped to
             // capecity.
-            ObscuredInt StepTime = (ObscuredInt)Mathf.Clamp((int)((float)span.TotalSeconds / timeFillHeart), 0, capecity);
+            ObscuredInt StepTime = Mathf.Clamp((int)((float)span.TotalSeconds / timeFillHeart), 0, capecity);
             AddHp(StepTime, false);
             print(span.TotalSeconds + "s _ " + StepTime);
 
@@ -125,7 +125,7 @@ public class EnergySystem : MonoBehaviour
     internal void Full()
     {
         // Passes the missing amount because the setter adds to the current value.
-        nowHp = (ObscuredInt)(capecity - nowHp);
+        nowHp = capecity - nowHp;
         UpdateShower();
     }
 

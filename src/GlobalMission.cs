@@ -83,7 +83,7 @@ public class GlobalMission : StateBase
     {
         // Saves targetXp, not the animated value, so an unfinished fill still counts after reload.
         PlayerPrefs.SetInt("GlobalMissionValue", (int)targetXp);
-        PlayerPrefs.SetInt("GlobalMissionLevel", (int)level);
+        PlayerPrefs.SetInt("GlobalMissionLevel", level);
     }
 
     public void CalculateItem()

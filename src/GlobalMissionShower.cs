@@ -24,6 +24,6 @@ public class GlobalMissionShower : MonoBehaviour
         // The text truncates both numbers while the fill does not. E.g. 7.6 of 10 reads "7/10"
         // with a fill of 0.76. A _max of zero gives an infinite or NaN fill.
         count_txt.text = ((int)_value).ToString() + "/" + ((int)_max).ToString();
-        progessBar_img.fillAmount = (_value * 1f) / _max;
+        progessBar_img.fillAmount = _value / _max;
     }
 }

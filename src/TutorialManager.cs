@@ -78,7 +78,7 @@ public class TutorialManager : Singleton<TutorialManager>
                 GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Tutorial:" + ((int)_state).ToString() + "_" + _state.ToString());
                 // Advances exactly one step; calls for any step other than the current one are
                 // ignored.
-                state = (Tutorial)(int)(_state + 1);
+                state = _state + 1;
                 if (updateAction != null)
                 {
                     updateAction(state);

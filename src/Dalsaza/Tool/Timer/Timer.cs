@@ -62,7 +62,7 @@ namespace Dalsaza.Tool.Timer
         {
             get
             {
-                return ((ObscuredInt)period) - (ObscuredFloat)timeRemind;
+                return period - timeRemind;
             }
         }
         bool checkTime = false;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Dalsaza.system.Achievement;
 using Dalsaza.Helper.Singleton;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Dalsaza.system.Achievement
 {
@@ -22,7 +21,7 @@ namespace Dalsaza.system.Achievement
         public void Use()
         {
             print("Use Achviement " + type.ToString() + " => " + count);
-            Singleton<Achievement>.Instance.Use(type, (ObscuredInt) count);
+            Singleton<Achievement>.Instance.Use(type, count);
         }
 
         #endregion

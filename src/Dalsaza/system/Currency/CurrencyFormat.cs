@@ -32,8 +32,8 @@ namespace Dalsaza.system.Currency
         {
             string sign = _value < 0 ? "-" : "";
             BigDouble abs = BigDouble.Abs(_value);
-            long step = abs < 1000 ? 0 : Math.Min((long)abs.exponent / 3, GameManager.format.Length - 1);
-            double shown = abs.mantissa * Math.Pow(10, (long)abs.exponent - step * 3);
+            long step = abs < 1000 ? 0 : Math.Min(abs.exponent / 3, GameManager.format.Length - 1);
+            double shown = abs.mantissa * Math.Pow(10, abs.exponent - step * 3);
             shown = step == 0 && _whole ? Math.Floor(shown + 1e-9) : Math.Floor(shown * 100 + 1e-9) / 100;
             return sign + shown.ToString("0.##", CultureInfo.InvariantCulture) + GameManager.format[step];
         }
