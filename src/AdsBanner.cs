@@ -97,7 +97,7 @@ public class AdsBanner : MonoBehaviour
         cta.AddComponent<BoxCollider>();
 
         {
-            var viewView = (new Tapsell.Mediation.Show.Native.NativeAdView.Builder())
+            var nativeAdView = (new Tapsell.Mediation.Show.Native.NativeAdView.Builder())
                 .WithAdvertiserText(advertiser)
                 .WithBannerImage(banner)
                 .WithDescriptionText(description)
@@ -111,7 +111,7 @@ public class AdsBanner : MonoBehaviour
             // request callback.
             Tapsell.Mediation.Tapsell.ShowNativeAd(
                 _adId,
-                viewView,
+                nativeAdView,
                 () =>
                 {
                     Debug.Log("onNativeAd impression");

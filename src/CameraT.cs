@@ -76,8 +76,7 @@ public class CameraT : MonoBehaviour
     /// </summary>
     public void SetPos()
     {
-        Vector3 Mid = new Vector3(((this.min + this.max) / 2).x, ((this.min + this.max) / 2).y, transform.position.z);
-        transform.position = Mid;
+        transform.position = new Vector3(((this.min + this.max) / 2).x, ((this.min + this.max) / 2).y, transform.position.z);
     }
     /// <summary>
     /// Moves linearly to _pos over _time seconds, keeping z. If _time is zero or less it jumps

@@ -10,7 +10,7 @@ public class EffectController : MonoBehaviour , ObjectPoolInterface
     public RTLTextMeshPro txt;
     public RTLTextMeshPro3D txt3D;
     public Animator animator;
-    float cash;
+    float timeLeft;
     /// <summary>
     /// The reported state is activeSelf, which Hide clears when the lifetime runs out.
     /// </summary>
@@ -29,15 +29,15 @@ public class EffectController : MonoBehaviour , ObjectPoolInterface
         gameObject.SetActive(true);
         particle.Play(true);
         transform.position = _pos;
-        // cash holds the remaining seconds. With time = 3 the effect hides about 3 seconds of
+        // timeLeft holds the remaining seconds. With time = 3 the effect hides about 3 seconds of
         // fixed steps later.
-        cash = time;
+        timeLeft = time;
     }
     public void ShowAnimator(Vector3 _pos, string _value , float _scale = 1)
     {
         gameObject.SetActive(true);
         transform.position = _pos;
-        cash = time;
+        timeLeft = time;
         if (isTxt3D)
         {
             txt3D.text = _value;
@@ -53,7 +53,7 @@ public class EffectController : MonoBehaviour , ObjectPoolInterface
     /// </summary>
     private void FixedUpdate()
     {
-        cash -= Time.fixedDeltaTime;
-        if (cash < 0) Hide();
+        timeLeft -= Time.fixedDeltaTime;
+        if (timeLeft < 0) Hide();
     }
 }

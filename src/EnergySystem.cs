@@ -77,7 +77,7 @@ public class EnergySystem : MonoBehaviour
          {
              full = nowHp >= capecity;
 
-         }, transform); ;
+         }, transform);
 
     }
 

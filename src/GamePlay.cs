@@ -319,16 +319,16 @@ public class GamePlay : StateBase
     {
         // Both lists hold the same cells. The first fixes which cells receive a letter, and the
         // second is the pool that letters are removed from.
-        List<PlaceController> buf = new List<PlaceController>();
-        List<PlaceController> buf2 = new List<PlaceController>();
+        List<PlaceController> wrongPlaces = new List<PlaceController>();
+        List<PlaceController> letterPool = new List<PlaceController>();
         for (int i = 0; i < activePlace.Count; i++)
         {
             if (activePlace[i].cell.type == Type.a)
             {
                 if (activePlace[i].cell.Letter != activePlace[i].nowchar)
                 {
-                    buf.Add(activePlace[i]);
-                    buf2.Add(activePlace[i]);
+                    wrongPlaces.Add(activePlace[i]);
+                    letterPool.Add(activePlace[i]);
                 }
             }
         }
@@ -336,11 +336,11 @@ public class GamePlay : StateBase
         // Each wrong cell gets a letter drawn without replacement from the answer letters of the
         // wrong cells. This keeps the letters as a rearrangement of the answer. A draw can land a
         // letter on its own cell by chance. Cells that are already correct are left alone.
-        for (int i = 0, dir = buf.Count; i < dir; i++)
+        for (int i = 0, count = wrongPlaces.Count; i < count; i++)
         {
-            int index = Random.Range(0, buf2.Count);
-            buf[i].SetNowValue(buf2[index].cell.Letter, false);
-            buf2.RemoveAt(index);
+            int index = Random.Range(0, letterPool.Count);
+            wrongPlaces[i].SetNowValue(letterPool[index].cell.Letter, false);
+            letterPool.RemoveAt(index);
         }
 
     }
@@ -413,14 +413,14 @@ public class GamePlay : StateBase
     //  --->[Core]
     public bool CheckTrue()
     {
-        List<char> g_01 = new List<char>();
-        List<char> g_02 = new List<char>();
+        List<char> nowLetters = new List<char>();
+        List<char> answerLetters = new List<char>();
         for (int i = 0; i < activePlaceCount; i++)
         {
             if (activePlace[i].cell.type == Type.a)
             {
-                g_01.Add(activePlace[i].nowchar[0]);
-                g_02.Add(activePlace[i].cell.Letter[0]);
+                nowLetters.Add(activePlace[i].nowchar[0]);
+                answerLetters.Add(activePlace[i].cell.Letter[0]);
             }
         }
 
@@ -429,20 +429,20 @@ public class GamePlay : StateBase
         // time. For example, current "BA" against answer "AB" pairs B with B and then A with A,
         // which leaves both lists empty and returns true. Only the first character of each string
         // takes part.
-        for (int i = g_02.Count - 1; i > -1; i--)
+        for (int i = answerLetters.Count - 1; i > -1; i--)
         {
-            for (int d = g_01.Count - 1; d > -1; d--)
+            for (int d = nowLetters.Count - 1; d > -1; d--)
             {
-                if (g_02[i] == g_01[d])
+                if (answerLetters[i] == nowLetters[d])
                 {
-                    g_02.RemoveAt(i);
-                    g_01.RemoveAt(d);
+                    answerLetters.RemoveAt(i);
+                    nowLetters.RemoveAt(d);
                     break;
                 }
             }
         }
 
-        if (g_01.Count == 0 && g_02.Count == 0)
+        if (nowLetters.Count == 0 && answerLetters.Count == 0)
         {
             print("------> Done");
             return true;
@@ -615,7 +615,7 @@ public class GamePlay : StateBase
         int v = -1;
         // This takes the first wrong cell whose current letter is the target's answer letter and
         // swaps the two cells. If no such cell exists, nothing changes.
-        for (int i = 0, dir = activePlace.Count; i < dir && v == -1; i++)
+        for (int i = 0, count = activePlace.Count; i < count && v == -1; i++)
         {
             if (!activePlace[i].isTrue)
             {

@@ -199,19 +199,19 @@ namespace Dalsaza.Server
 
             string name = string.Empty;
 
-            int len = -1;
+            int nameStart = -1;
 
-            for (int i = _url.Length - 1; i >= 0 && len == -1; i--)
+            for (int i = _url.Length - 1; i >= 0 && nameStart == -1; i--)
             {
                 if (_url[i] == '/' || _url[i] == '"')
                 {
-                    len = i;
+                    nameStart = i;
                 }
             }
 
-            // If neither character occurs, len stays -1 and this loop would start at an invalid
+            // If neither character occurs, nameStart stays -1 and this loop would start at an invalid
             // index.
-            for (int i = len; i < _url.Length; i++)
+            for (int i = nameStart; i < _url.Length; i++)
             {
                 name += _url[i];
             }
@@ -234,9 +234,7 @@ namespace Dalsaza.Server
             for (int i = 0; i < num; i++)
             {
                 AndroidJavaObject appInfo = appList.Call<AndroidJavaObject>("get", i);
-                string packageNew = appInfo.Get<string>("packageName");
-
-                if (packageNew.CompareTo(package) == 0)
+                if (appInfo.Get<string>("packageName").CompareTo(package) == 0)
                 {
                     return true;
                 }

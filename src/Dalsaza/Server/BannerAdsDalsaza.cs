@@ -105,7 +105,7 @@ namespace Dalsaza.Server
         private int index = -1;
         private string nameAds = string.Empty;
         private string SavePathPhoto = string.Empty;
-        private int cash;
+        private int counterShow;
 
         public static BannerAdsDalsaza Instance;
         public void OnEnable()
@@ -132,9 +132,9 @@ namespace Dalsaza.Server
         {
             // The counter keeps rising for the object's lifetime. With countShow 5, calls 5, 10,
             // 15 and so on start a banner.
-            cash++;
+            counterShow++;
 
-            if(cash % countShow == 0)
+            if(counterShow % countShow == 0)
             {
                 print("---> Show Dalsaza Add");
                 StartCoroutine(showAd());

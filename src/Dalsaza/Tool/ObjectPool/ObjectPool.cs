@@ -69,10 +69,10 @@ namespace Dalsaza.Tool.ObjectPool
 
                 // Extra instances keep the prefab's own name, unlike fixed items which get an
                 // index suffix.
-                T tempJugger = Object.Instantiate(prefab, parent);
+                T newItem = Object.Instantiate(prefab, parent);
                 lengthExtraItem++;
-                extraItem.Add(tempJugger);
-                return tempJugger;
+                extraItem.Add(newItem);
+                return newItem;
             }
         }
         /// <summary>

@@ -53,7 +53,6 @@ namespace Dalsaza.system.Achievement
             icon_img.sprite = data.icon;
             title_txt.text = data.title;
             description_txt.text = data.description;
-            description_txt.text = data.description;
             // Shows the target before the current count, so target 10 with 3 done reads "10/3".
             value_txt.text = data.nowLevel.value + "/" + data.now;
             // The int casts and 1f give float division, so 3 of 10 fills 0.3. Image clamps the

@@ -77,7 +77,7 @@ namespace Dalsaza.system.Currency
                     // space, which needs a main camera.
                     pool.EmptyObject.Show(reward, _category, _item, Camera.main.WorldToScreenPoint(_startPos), _position);
                 }
-                yield return new WaitForSecondsRealtime(.05f); ;
+                yield return new WaitForSecondsRealtime(.05f);
             }
         }
 
@@ -93,7 +93,7 @@ namespace Dalsaza.system.Currency
                 {
                     pool.EmptyObject.Show(_value, _category, _item, Camera.main.WorldToScreenPoint(_startPos), _position, _action);
                 }
-                yield return new WaitForSecondsRealtime(.05f); ;
+                yield return new WaitForSecondsRealtime(.05f);
             }
         }
     }

@@ -263,7 +263,7 @@ namespace Dalsaza.system.Spiner
             cashTime = 0;
             // Arrow ticks fire each time the wheel passes 45 degrees beyond the last tick.
             cashDegree = -22;
-            cashDegree2 = 0;
+            cashDegreeSfx = 0;
             aniLigth.SetBool("Show", true);
         }
         void SetInformation()
@@ -351,9 +351,9 @@ namespace Dalsaza.system.Spiner
 
                 // Separate marker from cashDegree so the sound and the arrow animation keep their
                 // own 45-degree spacing.
-                if ((nowDegree - cashDegree2) > 45)
+                if ((nowDegree - cashDegreeSfx) > 45)
                 {
-                    cashDegree2 = nowDegree;
+                    cashDegreeSfx = nowDegree;
                     SoundController.Instance.Play(rolling_sfx);
                 }
 
@@ -376,7 +376,7 @@ namespace Dalsaza.system.Spiner
             }
         }
 
-        float cashDegree2 = 0;
+        float cashDegreeSfx = 0;
         public ItemSpiner reward;
         void GiveReward()
         {
