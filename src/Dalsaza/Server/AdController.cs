@@ -209,8 +209,8 @@ namespace Dalsaza.Server
                 }
             }
 
-            // If neither character occurs, nameStart stays -1 and this loop would start at an invalid
-            // index.
+            // If neither character occurs, nameStart stays -1 and this loop would start at an
+            // invalid index.
             for (int i = nameStart; i < _url.Length; i++)
             {
                 name += _url[i];
